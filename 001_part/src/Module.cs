@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+
+internal class Module
+{
+    public static void Logger(int Type, string message)
+    {
+    }
+
+    public static void InitAndroidCustomAPI()
+    {
+        // Awake renames this object to the component's type name, so calls from the Android side
+        // can target it by that name.
+        GameObject gameObject = new GameObject("AndroidCustomAPI");
+        gameObject.AddComponent<AndroidCustomAPI>();
+        UnityEngine.Object.DontDestroyOnLoad(gameObject);
+    }
+
+    /// <summary>
+    /// Matching is exact and case-sensitive. Unrecognised values, including null, make no Java
+    /// call.
+    /// </summary>
+    public static void DoOperation(string View)
+    {
+        if (View == "ShowPiao")
+        {
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setShowPiao", new object[0]);
+            return;
+        }
+        // "Other" makes the same setShowPiao call as "ShowPiao".
+        if (View == "Other")
+        {
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setShowPiao", new object[0]);
+            return;
+        }
+        if (View == "HidePiao")
+        {
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setHidePiao", new object[0]);
+            return;
+        }
+        if (View == "ComingSoon")
+        {
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("showNoPay", new object[0]);
+            return;
+        }
+        if (View == "showNoReady")
+        {
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("showNoReady", new object[0]);
+        }
+    }
+}
