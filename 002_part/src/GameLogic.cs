@@ -87,8 +87,8 @@ public class GameLogic : MonoBehaviour
 		{
 			this.NewDayDetected();
 		}
-		// Saved after the check so the daily reset runs once per day.
-		Var.lastDay = dayOfYear;
+		// The day itself is stored by OfflineBonus.SetDaysInARow, which compares it first to count
+		// the day streak.
 		Var.SaveData();
 	}
 

@@ -375,10 +375,10 @@ public partial class GuiControl : MonoBehaviour
 		// Outside the consent region, consent is assumed before it is passed to the ad SDK.
 		if (!KetchappPromo.IsInGDPRCountry ())
 		{
-			Var.ketchappGdprOptIn = true;
+			Var.telbetorGdprOptIn = true;
 		}
 		
-		HeyzapAds.SetGdprConsent (Var.ketchappGdprOptIn);
+		HeyzapAds.SetGdprConsent (Var.telbetorGdprOptIn);
         Ads.StartAds();
     }
 
@@ -386,7 +386,7 @@ public partial class GuiControl : MonoBehaviour
 	{
 		// Polls every 0.2 s in real time until consent is given. Only then does the loading screen
 		// start and the game fade in.
-		while (!Var.ketchappGdprOptIn)
+		while (!Var.telbetorGdprOptIn)
 		{
 			yield return new WaitForSecondsRealtime (0.2f);
 		}
@@ -526,7 +526,7 @@ public partial class GuiControl : MonoBehaviour
 
     public void CheckGdprState ()
 	{
-		if (Var.ketchappGdprOptIn)
+		if (Var.telbetorGdprOptIn)
 		{
 			gdprState.color = Color.green;
 		}
@@ -1285,7 +1285,7 @@ public partial class GuiControl : MonoBehaviour
 
 		// Each company's page is picked half the time, and only if that company still has a
 		// network left to follow.
-		if (UnityEngine.Random.value > 0.5f && Var.KetchappFollowAvailable ())
+		if (UnityEngine.Random.value > 0.5f && Var.TelbetorFollowAvailable ())
 		{
 			gameOverFollowCompanyImage.sprite = ketchappLogo; //set company logo
 
@@ -1294,14 +1294,14 @@ public partial class GuiControl : MonoBehaviour
 			// already followed, but never if Facebook is already followed. Instagram and Twitter
 			// follow the same pattern. If all three are followed, the links keep their previous
 			// values.
-			if ((order < 0.33f || (Var.ketchappInstagramFollow && Var.ketchappTwitterFollow)) && !Var.ketchappFbFollow) //second condition means one is not following company
+			if ((order < 0.33f || (Var.telbetorInstagramFollow && Var.telbetorTwitterFollow)) && !Var.telbetorFbFollow) //second condition means one is not following company
 			{
 				gameOverFollowNetworkImage.sprite = The.resources.sprites.facebookButtonIcon; //set network logo
 				socialAppLink = Var.facebookAppLinkAndroid;
 				socialWebLink = Var.facebookWebLink;
 				socialHasApp = MobileUtility.CheckFacebook ();
 			}
-			else if ((order < 0.67f || (Var.ketchappFbFollow || Var.ketchappTwitterFollow)) && !Var.ketchappInstagramFollow) //second condition means one is not following company
+			else if ((order < 0.67f || (Var.telbetorFbFollow || Var.telbetorTwitterFollow)) && !Var.telbetorInstagramFollow) //second condition means one is not following company
 			{
 				gameOverFollowNetworkImage.sprite = The.resources.sprites.instagramButtonIcon; //set network logo
 				socialAppLink = Var.instagramAppLink;
@@ -1310,7 +1310,7 @@ public partial class GuiControl : MonoBehaviour
 			}
 			else
 			{
-				if (!Var.ketchappTwitterFollow)
+				if (!Var.telbetorTwitterFollow)
 				{
 					gameOverFollowNetworkImage.sprite = The.resources.sprites.twitterButtonIcon; //set network logo
 					socialAppLink = Var.twitterAppLink;

@@ -10,11 +10,11 @@ public class KetchappPromotionController : Ketchapp.KetchappCallbackBehaviour
 	public override void OnGDPRResult(Ketchapp.KetchappPromo.OnGDPRResultArgs args)
 	{
 		Debug.Log("KetchappPromotionController > OnGDPRResult: " + args.HasBeenAccepted);
-		Var.ketchappGdprOptIn = args.HasBeenAccepted;
+		Var.telbetorGdprOptIn = args.HasBeenAccepted;
 		Var.SaveData();
 		if (!Var.adsInit) {
 			Debug.Log("KetchappPromotionController > OnGDPRResult: adsinit");
-			HeyzapAds.SetGdprConsent(Var.ketchappGdprOptIn);
+			HeyzapAds.SetGdprConsent(Var.telbetorGdprOptIn);
 			Ads.StartAds();
 			Var.adsInit = true;
 		}

@@ -124,7 +124,7 @@ public class MissionScreen : MenuScreen
 		{
 			StopCoroutine(incrementTimerCoroutine);
 		}
-		if (The.gameLogic.gameState == GameLogic.GameState.Menu)
+		if (The.gameLogic.gameState == GameState.MainMenu)
 		{
 			The.guiControl.UnhideProgressBar();
 		}

@@ -341,7 +341,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
             Tenjin.getInstance(Ads.TenjinApiKey).Transaction(args.purchasedProduct.definition.id,
                 args.purchasedProduct.metadata.isoCurrencyCode, 1,
                 (double)args.purchasedProduct.metadata.localizedPrice, null, null, null);
-            if (MenuScreen.activeScreen == MenuScreen.GetByName("DuckyPopup"))
+            if (MenuScreen.activeScreen == MenuScreen.GetByName("SpecialBoatPopup"))
             {
                 The.guiControl.specialBoatPopup.CompletePurchase();
             }

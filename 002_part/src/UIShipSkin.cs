@@ -63,7 +63,7 @@ public class UIShipSkin : MonoBehaviour
         // repeats them.
         foreach (var power in skin.powers)
         {
-            if(power.type == BoatPowerType.None)
+            if(power.type == BoatPower.Type.None)
                 continue;
             PowerDescription powerDescs = Instantiate(powerDescTemplate, powerDescriptionHolder);
             powerDescs.transform.localPosition = Vector3.zero;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using Rennotra;
 using GameAnalyticsSDK;
-using AdPlug;
 using System;
 
 /// <summary>

@@ -1,0 +1,6 @@
+public enum CardColorType
+{
+	Blue,
+	Purple,
+	Gold
+}

@@ -1,0 +1,27 @@
+public enum ChallengeType
+{
+	None,
+	TotalFlips,
+	CoinsTotal,
+	CoinsFromFlips,
+	CoinsOnTrack,
+	BumpOpponents,
+	CollectXLuckyFinds,
+	DoubleFlips,
+	TripleFlips,
+	Jumps,
+	WaveJumps,
+	RampJumps,
+	OvertakeOpponents,
+	PlayDaysInARow,
+	GetCrownsXTimes,
+	ReachFinishXTimes,
+	CrashOutXTimes,
+	Wins,
+	Instagram,
+	Facebook,
+	Twitter,
+	BuyyForFollowOnTwitter,
+	Reach50Luckyfind,
+	FindAllHiddenBoatsChallenge
+}

@@ -1,0 +1,5 @@
+public enum DetailMode
+{
+	High,
+	Low
+}

@@ -1,0 +1,11 @@
+public enum GameOverType
+{
+	None,
+	Crash,
+	LoseRace,
+	WinRace,
+	Failed,
+	NoEnergy,
+	CompleteLevel,
+	CompleteLevelFirstTime
+}

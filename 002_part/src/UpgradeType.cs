@@ -1,0 +1,7 @@
+public enum UpgradeType
+{
+	Earnings,
+	FuelCapacity,
+	FlipBoost,
+	OfflineEarnings
+}

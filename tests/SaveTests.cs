@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+	[Fact]
+	public void ProgressSavedComesBackOnLoad()
+	{
+		Var.totalScore = 1234;
+		Var.secondCurrency = 56;
+		Var.startingLevel = 3;
+		Var.tutorialCompleted = true;
+		Var.selectedShipName = "Speedboat";
+		Var.boughtShips = new List<string> { "Jetski4", "Speedboat" };
+		Var.SaveData();
+		Var.SaveShopData();
+
+		ResetStatics();
+		Var.LoadData();
+		Var.LoadShopData();
+
+		Assert.Equal(1234, Var.totalScore);
+		Assert.Equal(56, Var.secondCurrency);
+		Assert.Equal(3, Var.startingLevel);
+		Assert.True(Var.tutorialCompleted);
+		Assert.Equal("Speedboat", Var.selectedShipName);
+		Assert.Equal(new[] { "Jetski4", "Speedboat" }, Var.boughtShips);
+	}
+
+	[Fact]
+	public void ResetDataWritesAFreshGame()
+	{
+		Var.totalScore = 500;
+		Var.tutorialCompleted = true;
+		Var.SaveData();
+
+		Var.ResetData();
+		ResetStatics();
+		Var.LoadData();
+
+		Assert.Equal(0, Var.totalScore);
+		Assert.False(Var.tutorialCompleted);
+		Assert.Equal(1, Var.speedLevel);
+	}
+}
