@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Base of every test: a save folder of its own and the static state of the game and the engine
 /// stand-in as a new process has it.
@@ -69,6 +71,19 @@ public abstract class GameTest : IDisposable
 		}
 		Application.persistentDataPath = saveFolder;
 		Var.savePath = Application.persistentDataPath + "/saveData.bin";
+	}
+
+	/// <summary>
+	/// Starts the game as the host does, on this test's save folder, and returns a driver that
+	/// types the host's commands. Calling it again is a new launch of the game on the same folder.
+	/// </summary>
+	protected Driver Launch()
+	{
+		PlayerLoop.Reset();
+		ResetStatics();
+		UnityEngine.Random.InitState(7);
+		GameScene.Launch();
+		return new Driver(new StringWriter());
 	}
 
 	public void Dispose()

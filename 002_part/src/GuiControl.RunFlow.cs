@@ -21,8 +21,18 @@ public partial class GuiControl
 	{
 	}
 
+	/// <summary>
+	/// Redraws the currencies, the level, the upgrade buttons on screen and the best distance mark.
+	/// </summary>
 	public void Refresh()
 	{
+		RefreshCurrency();
+		RefreshLevel();
+		foreach (UpgradeButton upgrade in FindObjectsOfType<UpgradeButton>())
+		{
+			upgrade.Refresh();
+		}
+		RefreshBestDistance();
 	}
 
 	public void FacebookButton()

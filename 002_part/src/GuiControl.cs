@@ -397,6 +397,13 @@ public partial class GuiControl : MonoBehaviour
 	private void Start ()
 	{
 		Instance = this;
+		if (!Var.adsInit)
+		{
+			StartAds();
+			Var.adsInit = true;
+		}
+		StartCoroutine(WaitForGDPR());
+		SetupDebugMenu();
         missionScreen.CheckNewMissions();
         //generate lucky find level
         if (Var.tutorialCompleted)

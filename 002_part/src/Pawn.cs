@@ -108,8 +108,19 @@ public class Pawn : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Puts the skin's model in the boat in place of the old one; the copy keeps the skin's name.
+	/// </summary>
 	public void SetSkin(ShipSkin skin)
 	{
+		if (currentSkin != null)
+		{
+			Destroy(currentSkin.gameObject);
+		}
+		currentSkin = Instantiate(skin, contents);
+		currentSkin.name = skin.name;
+		currentSkin.transform.localPosition = new Vector3(0, skin.yOffset, 0);
+		currentSkin.transform.localRotation = Quaternion.identity;
 	}
 
 	public void SetPosition(int position)
