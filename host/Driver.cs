@@ -34,7 +34,10 @@ public class Driver
 				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
 			case "hold":
-				Input.mousePosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0);
+				if (!Input.GetMouseButton(0))
+				{
+					Input.mousePosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0);
+				}
 				Input.SetMouseButton(true);
 				break;
 			case "release":
@@ -102,6 +105,12 @@ public class Driver
 		output.WriteLine("state: " + The.gameLogic.gameState + (The.gameLogic.gameState == GameState.MainMenu ? string.Empty : " (" + The.gameLogic.gameOverType + ")"));
 		output.WriteLine("screens: " + string.Join(", ", Active<MenuScreen>().Select(s => s.name)));
 		output.WriteLine("coins: " + Var.totalScore.ToString(CultureInfo.InvariantCulture) + "  gems: " + Var.secondCurrency + "  level: " + Var.startingLevel + "  boat: " + Var.selectedShipName);
+		PlayerControl player = The.playerControl;
+		RectTransform bar = The.guiControl.distanceSlider;
+		float fill = 1f + bar.offsetMax.x / Mathf.Max(1f, The.guiControl.distanceFillArea.rect.width);
+		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "boat: z {0:F0} x {1:F1} height {2:F1} speed {3:F1}{4}{5}  distance bar: {6:P0}  place: {7}",
+			player.transform.position.z, player.transform.position.x, player.transform.position.y, player.rb.velocity.z,
+			player.inAir ? "  in the air" : string.Empty, player.crashed ? "  crashed" : string.Empty, fill, player.racePosition));
 		output.WriteLine("texts:");
 		foreach (Text text in Active<Text>())
 		{

@@ -49,7 +49,7 @@ public static class GameScene
 		logic = root.AddComponent<GameLogic>();
 		logic.waterLayer = 1 << WaterLayer;
 		logic.solidLayers = 1 << SolidLayer;
-		logic.perfectBoostValues = new[] { 0f, 0.5f, 0.75f, 1f };
+		logic.perfectBoostValues = new[] { 0f, 0.05f, 0.08f, 0.1f };
 		logic.placeBonuses = new[] { 100f, 50f, 25f, 10f, 5f };
 		logic.shipSkins = new[]
 		{
@@ -57,8 +57,8 @@ public static class GameScene
 			Boat("Speedboat", "Speedboat", 150),
 			Boat("Hovercraft", "Hovercraft", 400, power: BoatPower.Type.CoinMagnet, powerValue: 8),
 			Boat("Duck", "Ducky", 0, forMoney: "boat.duck", power: BoatPower.Type.Unsinkable),
-			Boat("Sailboat", "Sailboat", 0, challenge: ChallengeType.Instagram),
-			Boat("Yacht", "Yacht", 0, challenge: ChallengeType.PlayDaysInARow, challengeValue: 3)
+			Boat("Sailboat", "Sailboat", 9999, challenge: ChallengeType.Instagram),
+			Boat("Yacht", "Yacht", 500, challenge: ChallengeType.PlayDaysInARow, challengeValue: 3)
 		};
 		logic.instagramSkin = logic.shipSkins[4];
 		logic.twitterSkin = logic.shipSkins[4];
@@ -190,7 +190,9 @@ public static class GameScene
 		racing.racerParent = Add<Transform>("Racers", racing.transform);
 		racing.racerCount = 4;
 		racing.lastSpawnFormFinish = 5;
-		racing.botPrefab = Prefab(BoatBody<BotBoat>("Bot").gameObject);
+		BotBoat bot = BoatBody<BotBoat>("Bot");
+		bot.fastSpeed = 16f;
+		racing.botPrefab = Prefab(bot.gameObject);
 
 		Tutorial tutorial = Add<Tutorial>("Tutorial");
 		tutorial.tutorialCoinsL = CoinPiece("Tutorial_CoinsL", 4f);
@@ -222,7 +224,8 @@ public static class GameScene
 		cloud.filter = Add<MeshFilter>("Mesh", cloud.transform);
 		cloud.randomMeshes = new Mesh[0];
 		level.clouds = new[] { Prefab(cloud) };
-		level.ramp = null;
+		level.regularRacers = new[] { logic.shipSkins[0], logic.shipSkins[1], logic.shipSkins[5] };
+		level.bossRacer = logic.shipSkins[2];
 		foreach (string mesh in new[] { "barrel", "bigBouy", "pole", "net", "smallTriangleBouy", "smallRoundBouy" })
 		{
 			typeof(levelData).GetField(mesh).SetValue(level, Box(mesh, new Vector3(0, 1, 0), new Vector3(2, 2, 2)));
@@ -307,7 +310,6 @@ public static class GameScene
 	static JumpRamp Ramp(string name, float height, float width)
 	{
 		JumpRamp ramp = Add<JumpRamp>(name);
-		ramp.gameObject.layer = WaterLayer;
 		ramp.gameObject.AddComponent<MeshFilter>().sharedMesh = Box(name, new Vector3(0, height / 2, 3), new Vector3(width, height, 6));
 		ramp.gameObject.AddComponent<MeshRenderer>();
 		BoxCollider trigger = ramp.gameObject.AddComponent<BoxCollider>();
@@ -373,6 +375,7 @@ public static class GameScene
 		GameObject go = Obj(name);
 		go.layer = BoatLayer;
 		Rigidbody rb = go.AddComponent<Rigidbody>();
+		rb.mass = 0.05f;
 		rb.angularDrag = 2f;
 		rb.constraints = RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
 		CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
@@ -395,6 +398,7 @@ public static class GameScene
 		pawn.bigSplashPrefab = Effect("BigSplash");
 		pawn.unsinkParticlesPrefab = Effect("UnsinkSplash");
 		pawn.perfectSplashPrefab = Effect("PerfectSplash");
+		pawn.crown = Obj("Crown", pawn.graphicsHolder);
 		return pawn;
 	}
 
@@ -434,6 +438,8 @@ public static class GameScene
 			MakeScreen<MenuScreen>(popup);
 		}
 
+		places["SpecialBoatPopup"].GetComponent<DuckyPopup>().duckySkin = logic.shipSkins[3];
+		gui.testSkin = logic.shipSkins[1];
 		gui.loadingScreen = UiObj("LoadingScreen", guiRoot, false);
 		gui.loadingScreen.AddComponent<CanvasGroup>();
 		RectTransform barBack = (RectTransform)UiObj("LoadingBarBack", gui.loadingScreen.transform).transform;
@@ -448,7 +454,14 @@ public static class GameScene
 		gui.currencyParticle = Prefab(Add<CurrencyParticle>("CurrencyParticle", guiRoot));
 		Fill(gui.currencyParticle);
 
+		foreach (string holder in new[] { "gameOverFirstPlaceHolder", "gameOverPlaceHolder", "gameOverCrashedHolder", "gameOverBuyBoatButton", "gameOverTryBoatButton", "gameOverGemsForAdsButton", "gameOverGemsForFollowButton" })
+		{
+			typeof(GuiControl).GetField(holder).SetValue(gui, Obj(holder, places["GameOver"]));
+		}
+		gui.GameOverDoubleButton = Add<Button>("GameOverDoubleButton", places["GameOver"]);
+		gui.gameOverRemoveAdsButton = Add<Button>("gameOverRemoveAdsButton", places["GameOver"]);
 		Fill(gui, GuiPlace);
+		gui.gameOverTwitterButton.gameObject.SetActive(false);
 		gui.perfectText.gameObject.AddComponent<CanvasGroup>();
 		gui.racePositionText.gameObject.AddComponent<Animator>();
 		gui.levelUpEffect.particleSystems = new[] { Add<ParticleSystem>("Particles", gui.levelUpEffect.transform) };
@@ -465,6 +478,46 @@ public static class GameScene
 		{
 			Fill(screen);
 		}
+		BuildGameOver();
+		MissionScreen missions = places["MissionScreen"].GetComponent<MissionScreen>();
+		On(missions.closeButton.gameObject, gui, "CloseMissionButton");
+		On(missions.backButton.gameObject, missions, "Back");
+	}
+
+	/// <summary>Makes the object a button that calls the named method of target.</summary>
+	static Button On(GameObject go, Object target, string method, object arg = null)
+	{
+		Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+		if (go.GetComponent<Image>() == null)
+		{
+			go.AddComponent<Image>();
+		}
+		Wire(button, target, method, arg);
+		return button;
+	}
+
+	static void BuildGameOver()
+	{
+		gui.gameOverTutorialHolder.SetActive(false);
+		gui.GameOverRemoveAdsPurchased.SetActive(false);
+		Purchaser purchaser = logic.GetComponent<Purchaser>();
+		On(gui.GameOverPointsButton.gameObject, gui, "CollectPoints", false);
+		On(gui.GameOverDoubleButton.gameObject, gui, "DoubleCoinsButton");
+		On(gui.gameOverRemoveAdsButton.gameObject, purchaser, "BuyConsumable");
+		On(gui.gameOverTryBoatButton, places["Shop"].GetComponent<ShopMenu>(), "TryBoatSelected");
+		On(gui.gameOverBuyBoatButton, gui, "BuyBoatButton");
+		On(gui.gameOverGemsForAdsButton, gui, "GemsForAdButton");
+		On(gui.gameOverGemsForFollowButton, gui, "GemsForFollow");
+		On(gui.gameOverDuckyButton, gui, "DuckyButton");
+		On(gui.freeUpgradeButton, gui, "FreeUpgradeButton");
+		On(gui.gameOverLeaderboardsButton.gameObject, gui, "GoogleLeaderboards");
+		On(Obj("ReviveButton", places["RevivePopup"]), gui, "ReviveButton");
+		On(Obj("NoThanksButton", places["RevivePopup"]), gui, "CancelRevive");
+		LuckyFindScreen luckyFind = places["LuckyFind"].GetComponent<LuckyFindScreen>();
+		luckyFind.startingRewards = new[] { new LuckyFindReward { type = RewardType.secondCurrency, amount = 20 }, new LuckyFindReward { type = RewardType.coins, amount = 100 } };
+		On(Obj("OpenBoxButton", luckyFind.transform), luckyFind, "OpenBox");
+		On(Obj("CollectButton", luckyFind.transform), luckyFind, "Collect");
+		On(luckyFind.doubleBtn, gui, "LuckyFindDoubleButton");
 	}
 
 	static T MakeScreen<T>(string name, bool autoOrder = false) where T : MenuScreen
@@ -482,6 +535,14 @@ public static class GameScene
 	static Transform GuiPlace(string field)
 	{
 		string f = field.ToLowerInvariant();
+		foreach (string[] group in gameOverParts)
+		{
+			if (System.Array.IndexOf(group, field) > 0)
+			{
+				object parent = typeof(GuiControl).GetField(group[0]).GetValue(gui);
+				return parent is GameObject go ? go.transform : ((Component)parent).transform;
+			}
+		}
 		if (f.StartsWith("gameover") || f == "freeupgradebutton" || f == "doublebuttonshine" || f == "ketchappsquarepoint")
 		{
 			return places["GameOver"];
@@ -516,6 +577,20 @@ public static class GameScene
 		}
 		return places["hud"];
 	}
+
+	/// <summary>The game-over screen's parts that sit inside another: the parent first.</summary>
+	static readonly string[][] gameOverParts =
+	{
+		new[] { "gameOverFirstPlaceHolder", "GameOverFirstPlaceDesc" },
+		new[] { "gameOverPlaceHolder", "GameOverSimplePlaceDesc" },
+		new[] { "gameOverCrashedHolder", "gameOverCrashDesc" },
+		new[] { "gameOverBuyBoatButton", "gameOverBuyCost", "gameOverBuyBoatName", "gameOverBuyButtonGraphicsHolder", "GameOverBuyDiamondIcon", "gameOverBuyBoatShine" },
+		new[] { "gameOverTryBoatButton", "gameOverTryBoatName", "gameOverTryButtonGraphicsHolder" },
+		new[] { "gameOverGemsForAdsButton", "gameOverGemsForAdText", "gameOverGemsForAdsGem" },
+		new[] { "gameOverGemsForFollowButton", "gameOverGemsForFollowText", "gameOverGemsForFollowGem", "gameOverFollowNetworkImage", "gameOverFollowCompanyImage" },
+		new[] { "GameOverDoubleButton", "GameOverDoubleText", "gameOverDoubleCoinIcon", "GameOverDoubleShine", "doubleButtonShine", "gameOverDoubleCoinStart" },
+		new[] { "gameOverRemoveAdsButton", "GameOverRemoveAdsShine", "GameOverRemoveAdsPurchased" }
+	};
 
 	static void Sliders()
 	{

@@ -30,6 +30,11 @@ public class LuckyFindScreen : MenuScreen
 		The.luckyFindScreen = this;
 	}
 
+	public override void Open() {
+		base.Open();
+		SetReward();
+	}
+
 	public void CloseButton() {
 		Close();
 	}

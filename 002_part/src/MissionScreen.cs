@@ -117,6 +117,18 @@ public class MissionScreen : MenuScreen
 		}
 	}
 
+	public override void Open()
+	{
+		base.Open();
+		closeButton.gameObject.SetActive(false);
+		for (int i = 0; i < missions.Count; i++)
+		{
+			missions[i].Setup(i + 1, false);
+		}
+		StartCoroutine(MissionUpdateSequence());
+		incrementTimerCoroutine = StartCoroutine(IncrementTimer());
+	}
+
 	public override void Close(bool useAnimation = true)
 	{
 		base.Close(useAnimation);

@@ -68,6 +68,7 @@ public class PlayerControl : Pawn
 	{
 		base.Awake();
 		engineGameSound = GetComponent<GameSound>();
+		maxAngularVelocity = rb.maxAngularVelocity;
 
 		The.playerControl = this;
 	}
