@@ -162,6 +162,7 @@ public static class GameScene
 	static void BuildTrack()
 	{
 		GenerateTrack track = Add<GenerateTrack>("Track");
+		track.finishBufferLength = 3;
 		track.trackParent = Add<Transform>("TrackPieces", track.transform);
 		track.cloudParent = Add<Transform>("Clouds", track.transform);
 		track.objectAppearCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
@@ -211,7 +212,7 @@ public static class GameScene
 		levelData level = ScriptableObject.CreateInstance<levelData>();
 		level.name = name;
 		level.levelTrackPieces = pieces;
-		level.length = 20;
+		level.length = 40;
 		level.GradientTopColor = sky;
 		level.GradientBotColor = Color.Lerp(sky, Color.white, 0.5f);
 		level.waterMaterial = Asset<Material>(name + "Water");
@@ -254,6 +255,7 @@ public static class GameScene
 			piece.meshCollider.sharedMesh = Box("Water", new Vector3(0, -0.5f, length / 2), new Vector3(60, 1, length));
 			surface.AddComponent<MeshFilter>().sharedMesh = piece.meshCollider.sharedMesh;
 			piece.rend = surface.AddComponent<MeshRenderer>();
+			piece.mysteryBoxes = new[] { MysteryBox(piece.transform, new Vector3(0, 1, length - 2)) };
 		}
 		return Prefab(piece);
 	}
@@ -330,7 +332,18 @@ public static class GameScene
 		{
 			Coin(piece.transform, new Vector3(x, 1, 4 + i * 5));
 		}
+		piece.mysteryBoxes[0].transform.localPosition = new Vector3(x, 1, 26);
 		return piece;
+	}
+
+	static MysteryBox MysteryBox(Transform piece, Vector3 position)
+	{
+		MysteryBox box = Add<MysteryBox>("MysteryBox", piece);
+		box.transform.localPosition = position;
+		box.radius = 2f;
+		box.boxObject = Prefab(Obj("Box"));
+		box.collectEffect = Effect("LuckyFindEffect");
+		return box;
 	}
 
 	static CoinItem Coin(Transform parent, Vector3 position)
@@ -359,11 +372,7 @@ public static class GameScene
 		FinishLine finish = Add<FinishLine>("FinishLine", piece.transform).At(0, 0, 14);
 		finish.passEffects = Obj("PassEffects", finish.transform, false);
 		piece.finishSpawnPoint = finish.transform;
-		MysteryBox box = Add<MysteryBox>("MysteryBox", piece.transform).At(0, 1, 22);
-		box.radius = 2f;
-		box.boxObject = Prefab(Obj("Box"));
-		box.collectEffect = Effect("LuckyFindEffect");
-		piece.mysteryBoxes = new[] { box };
+		piece.mysteryBoxes[0].transform.localPosition = new Vector3(0, 1, 22);
 		return piece;
 	}
 
@@ -518,6 +527,11 @@ public static class GameScene
 		On(Obj("OpenBoxButton", luckyFind.transform), luckyFind, "OpenBox");
 		On(Obj("CollectButton", luckyFind.transform), luckyFind, "Collect");
 		On(luckyFind.doubleBtn, gui, "LuckyFindDoubleButton");
+		DuckyPopup special = places["SpecialBoatPopup"].GetComponent<DuckyPopup>();
+		On(Obj("BuyButton", special.transform), gui, "SpecialBoatBuyButton");
+		On(Obj("CloseButton", special.transform), special, "ClosePopup");
+		Button later = On(Obj("LaterButton", places["RateUs"]), places["RateUs"].GetComponent<RateUs>(), "Back");
+		Wire(later, places["MainScreen"].GetComponent<MainMenu>(), "Open");
 	}
 
 	static T MakeScreen<T>(string name, bool autoOrder = false) where T : MenuScreen

@@ -30,6 +30,12 @@ public class DuckyPopup : MenuScreen
 		base.Awake();
 	}
 
+	public override void Open()
+	{
+		base.Open();
+		SetPriceString();
+	}
+
 	private void SetPriceString()
 	{
 		string text = string.Empty;
@@ -45,14 +51,13 @@ public class DuckyPopup : MenuScreen
 	public void CompletePurchase()
 	{
 		this.buyEffect.SetActive(true);
-		// After game over the run's score is added to the total before the reset, so it is not
-		// lost.
+		// After game over the run's score is cleared before the reset.
 		if (The.gameLogic.gameState == GameState.GameOver)
 		{
 			LeanTween.delayedCall(1f, delegate
 			{
-				Var.totalScore += Var.score;
-				// Cleared right away so the same score cannot be added twice.
+				// The game-over screen has already added the run's score to the total, so it is
+				// only cleared here.
 				Var.score = 0.0;
 				LeanTween.scale(this.graphicsHolder, Vector3.zero, 0.15f).setEaseOutQuad();
 				LeanTween.delayedCall(0.15f, delegate

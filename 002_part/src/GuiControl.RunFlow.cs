@@ -367,6 +367,25 @@ public partial class GuiControl
 		EnableInteractivity();
 	}
 
+	/// <summary>
+	/// Buys the special popup's boat: through the store when it is sold for money, else for gems.
+	/// </summary>
+	public void SpecialBoatBuyButton()
+	{
+		ShipSkin skin = specialBoatPopup.shipSkin.skin;
+		if (skin.buyForRealCurrency)
+		{
+			The.purchaser.BuyBoat(skin.androidPurchaseString, 0, 0, specialBoatPopup.transform);
+			return;
+		}
+		if (Var.secondCurrency < skin.price)
+		{
+			return;
+		}
+		shopMenu.BuySkin(skin, true);
+		specialBoatPopup.CompletePurchase();
+	}
+
 	public void LuckyFindDoubleButton()
 	{
 		Ads.ShowRewarded(luckyFindScreen.CollectDoubleConfirmed);

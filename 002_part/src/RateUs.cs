@@ -16,6 +16,12 @@ public class RateUs : MenuScreen
 
     private bool rated;
 
+    public override void Open()
+    {
+        base.Open();
+        ShowCancelButton();
+    }
+
     void ShowCancelButton()
     {
         cancelButton.alpha = 0;

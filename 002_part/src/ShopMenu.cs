@@ -236,9 +236,8 @@ public class ShopMenu : MenuScreen {
 
                 trySkin.tryShip = true;
 
-                // The run's score is added to the total before it is zeroed, so the reset doesn't
-                // lose it.
-                Var.totalScore += Var.score;
+                // The game-over screen has already added the run's score to the total, so it is
+                // only zeroed here.
                 Var.score = 0;
 
                 tryBoat = null;
