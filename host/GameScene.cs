@@ -448,6 +448,7 @@ public static class GameScene
 		}
 
 		places["SpecialBoatPopup"].GetComponent<DuckyPopup>().duckySkin = logic.shipSkins[3];
+		BuildMenus(main);
 		gui.testSkin = logic.shipSkins[1];
 		gui.loadingScreen = UiObj("LoadingScreen", guiRoot, false);
 		gui.loadingScreen.AddComponent<CanvasGroup>();
@@ -482,7 +483,10 @@ public static class GameScene
 		tutorial.tutorialText.gameObject.AddComponent<CanvasGroup>();
 		Fill(tutorial, name => gui.tutorialUI.transform);
 
-		Fill(root.AddComponent<OfflineBonus>(), name => places["OfflineCoins"]);
+		OfflineBonus offline = root.AddComponent<OfflineBonus>();
+		offline.doublePointsButton = On(Obj("doublePointsButton", places["OfflineCoins"]), gui, "OfflineDoubleButton");
+		On(Obj("CollectButton", places["OfflineCoins"]), offline, "ClosePopup");
+		Fill(offline, name => places["OfflineCoins"]);
 		foreach (MenuScreen screen in guiRoot.GetComponentsInChildren<MenuScreen>(true))
 		{
 			Fill(screen);
@@ -491,6 +495,107 @@ public static class GameScene
 		MissionScreen missions = places["MissionScreen"].GetComponent<MissionScreen>();
 		On(missions.closeButton.gameObject, gui, "CloseMissionButton");
 		On(missions.backButton.gameObject, missions, "Back");
+	}
+
+	static T ScreenOf<T>(string name) where T : MenuScreen
+	{
+		return places[name].GetComponent<T>();
+	}
+
+	/// <summary>The menus' own buttons and content; what is left empty is filled afterwards.</summary>
+	static void BuildMenus(MainMenu main)
+	{
+		Purchaser purchaser = logic.GetComponent<Purchaser>();
+		ShopMenu shop = ScreenOf<ShopMenu>("Shop");
+		StoreScreen store = ScreenOf<StoreScreen>("Store");
+		OptionsMenu options = ScreenOf<OptionsMenu>("Options");
+		MissionScreen missions = ScreenOf<MissionScreen>("MissionScreen");
+
+		List<UpgradeButton> upgrades = new List<UpgradeButton>();
+		foreach (UpgradeType type in new[] { UpgradeType.Earnings, UpgradeType.FlipBoost, UpgradeType.OfflineEarnings })
+		{
+			GameObject go = Obj("Upgrade" + type, main.transform);
+			go.AddComponent<Animator>();
+			UpgradeButton upgrade = go.AddComponent<UpgradeButton>();
+			upgrade.type = type;
+			On(go, gui, "BuyUpgrade", upgrade);
+			Fill(upgrade);
+			upgrade.freeAdGraphics.SetActive(false);
+			upgrades.Add(upgrade);
+		}
+		main.upgradeButtons = upgrades.ToArray();
+		On(Obj("ShopButton", main.transform), shop, "Open");
+		On(Obj("StoreButton", main.transform), store, "Open");
+		On(Obj("MissionsButton", main.transform), missions, "Open");
+		On(Obj("OptionsButton", main.transform), options, "Open");
+		On(Obj("LeaderboardButton", main.transform), gui, "GoogleLeaderboards");
+		On(Obj("LoginButton", main.transform), gui, "GoogleLogin");
+
+		shop.button = On(Obj("BuyButton", shop.transform), shop, "MainButton");
+		shop.tryButton = On(Obj("TryButton", shop.transform), shop, "TryBoatSelected").gameObject;
+		shop.playButton = On(Obj("PlayButton", shop.transform), shop, "SelectBoatToPlay").gameObject;
+		On(Obj("CloseButton", shop.transform), gui, "CloseShopButton");
+		List<ShopMenu.PowerIcon> icons = new List<ShopMenu.PowerIcon>();
+		foreach (BoatPower.Type type in System.Enum.GetValues(typeof(BoatPower.Type)))
+		{
+			icons.Add(new ShopMenu.PowerIcon { powerType = type, icon = Asset<Sprite>(type + "Icon") });
+		}
+		shop.powerIcons = icons.ToArray();
+		Fill(shop);
+		shop.skinTemplate.gameObject.AddComponent<CanvasGroup>();
+
+		store.regularOffers = new[] { Offer("gems.small", 0, 100), Offer("gems.medium", 0, 350), Offer("gems.large", 2000, 1200) };
+		store.removeAdsOffer = Offer(Purchaser.androidConsumable, 0, 50);
+		store.removeAdsOffer.removeAds = true;
+		store.dailyOffers = new[] { Offer("daily.pack", 1000, 100) };
+		store.dailyOffersSlot1 = new OfferData[0];
+		store.dailyOffersSlot2 = new OfferData[0];
+		List<StoreScreen.CardBackground> backgrounds = new List<StoreScreen.CardBackground>();
+		foreach (CardColorType color in System.Enum.GetValues(typeof(CardColorType)))
+		{
+			backgrounds.Add(new StoreScreen.CardBackground { color = color, backgroundSprite = Asset<Sprite>(color + "Card"), borderSprite = Asset<Sprite>(color + "Border") });
+		}
+		store.cardBackgrounds = backgrounds.ToArray();
+		On(Obj("CloseButton", store.transform), main, "Open");
+		Fill(store);
+		store.pageIconTemplate.gameObject.SetActive(false);
+		StoreCard card = store.storeCardTemplate;
+		card.gameObject.SetActive(false);
+		card.coinPiles = new[] { Obj("CoinPile0", card.transform), Obj("CoinPile1", card.transform), Obj("CoinPile2", card.transform) };
+		card.gemPiles = new[] { Obj("GemPile0", card.transform), Obj("GemPile1", card.transform), Obj("GemPile2", card.transform) };
+		foreach (Button buy in new[] { card.normalBuyButton, card.freeButton, card.watchAdButton, card.buyWithGemsButton, card.invisibleBuyButton })
+		{
+			On(buy.gameObject, card, "Buy");
+		}
+
+		options.sensitivitySlider = Add<Slider>("sensitivitySlider", options.transform);
+		options.sensitivitySlider.minValue = 1000;
+		options.sensitivitySlider.maxValue = 6000;
+		options.sensitivitySlider.onValueChanged.AddPersistentListener(options, "SetSensitivity");
+		options.soundButton = On(Obj("soundButton", options.transform), options, "SoundButton");
+		options.vibrationButton = On(Obj("vibrationButton", options.transform), options, "VibrateButton");
+		options.removeAdsButton = On(Obj("removeAdsButton", options.transform), purchaser, "BuyConsumable");
+		On(Obj("ResetProgressButton", options.transform), gui, "ResetProgress");
+		On(Obj("BackButton", options.transform), options, "Back");
+
+		On(Obj("QuitButton", places["ExitPopup"]), gui, "CloseGame");
+		On(Obj("CancelButton", places["ExitPopup"]), gui, "CancelQuit");
+		On(Obj("OkButton", places["ErrorPopup"]), purchaser, "CloseErrorPopup");
+		On(Obj("EquipButton", places["ChallengeCompletePopup"]), gui, "CloseBoatPopup", true);
+		On(Obj("CloseButton", places["ChallengeCompletePopup"]), gui, "CloseBoatPopup", false);
+		On(Obj("CloseButton", places["PowerUpPopup"]), gui, "CloseUnsinkablePopup");
+	}
+
+	static OfferData Offer(string id, int coins, int gems)
+	{
+		OfferData offer = ScriptableObject.CreateInstance<OfferData>();
+		offer.name = id;
+		offer.purchaseIdAndroid = id;
+		offer.purchaseIdIos = id;
+		offer.coins = coins;
+		offer.gems = gems;
+		offer.consumable = true;
+		return offer;
 	}
 
 	/// <summary>Makes the object a button that calls the named method of target.</summary>
@@ -541,6 +646,8 @@ public static class GameScene
 		go.AddComponent<Animator>();
 		T screen = go.AddComponent<T>();
 		screen.autoOrder = autoOrder;
+		screen.anim = go.GetComponent<Animator>();
+		screen.canvasGroup = go.GetComponent<CanvasGroup>();
 		places[name] = go.transform;
 		return screen;
 	}

@@ -5,7 +5,7 @@ using Math = Rennotra.Math.Math;
 
 /// <summary>
 /// The run's flow: start, game over with its results and offers, the rewards, and the reset into
-/// the next run.
+/// the next run; and the handlers of the buttons that need code.
 /// </summary>
 public partial class GuiControl
 {
@@ -384,6 +384,37 @@ public partial class GuiControl
 		}
 		shopMenu.BuySkin(skin, true);
 		specialBoatPopup.CompletePurchase();
+	}
+
+	/// <summary>
+	/// An upgrade button on the menu: free after a rewarded ad while it shows the free offer, else
+	/// bought for its price in coins.
+	/// </summary>
+	public void BuyUpgrade(UpgradeButton upgrade)
+	{
+		if (upgrade.freeAdGraphics.activeSelf)
+		{
+			Ads.ShowRewarded(delegate
+			{
+				Var.upgradeForAdUsed = true;
+				upgrade.AddUpgrade(true);
+				Var.SaveData();
+			});
+			return;
+		}
+		double price = Var.GetUpgradePrice(upgrade.GetLevel());
+		if (Var.totalScore < price)
+		{
+			return;
+		}
+		Var.totalScore -= price;
+		upgrade.AddUpgrade(false);
+		Var.SaveData();
+	}
+
+	public void OfflineDoubleButton()
+	{
+		Ads.ShowRewarded(The.offlineBonus.AddDoublePoints);
 	}
 
 	public void LuckyFindDoubleButton()

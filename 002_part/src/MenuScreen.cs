@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A screen or popup under the GUI root, found by its GameObject name. A screen is open while its
-/// GameObject is active. The active screen is the newest open screen that is not in auto order;
-/// Back closes it.
+/// GameObject is active. Screens that are not in auto order open over the others; the newest of
+/// them is the active screen, which Back closes.
 /// </summary>
 public class MenuScreen : MonoBehaviour
 {
@@ -101,8 +101,18 @@ public class MenuScreen : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// An auto-order screen (a base screen such as the main menu) closes the screens open over it.
+	/// </summary>
 	public virtual void Open()
 	{
+		if (autoOrder)
+		{
+			foreach (MenuScreen screen in history.ToArray())
+			{
+				screen.Close(false);
+			}
+		}
 		gameObject.SetActive(true);
 		transform.SetAsLastSibling();
 		if (anim != null)

@@ -26,6 +26,14 @@ public class OptionsMenu : MenuScreen
 		}
 	}
 
+	public override void Open()
+	{
+		base.Open();
+		ToggleAnimator(soundToggleAnimator, Audio.enabled, false);
+		ToggleAnimator(vibrationToggleAnimator, Vibration.isEnabled, false);
+		sensitivitySlider.value = Var.controlSensitivity;
+	}
+
 	public override void Close(bool useAnimation = true)
 	{
 		base.Close(useAnimation);

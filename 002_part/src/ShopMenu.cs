@@ -97,6 +97,50 @@ public class ShopMenu : MenuScreen {
         skinTemplate.gameObject.SetActive(false);
 	}
 
+    public override void Open()
+    {
+        base.Open();
+        Refresh();
+    }
+
+    /// <summary>
+    /// The main button: plays an owned boat, buys one for gems or through the store, or unlocks a
+    /// social boat by a follow.
+    /// </summary>
+    public void MainButton()
+    {
+        if (Var.boughtShips.Contains(currentSkin.name))
+        {
+            SelectBoatToPlay();
+        }
+        else if (currentSkin.challengeType == ChallengeType.Instagram || currentSkin.challengeType == ChallengeType.Facebook || currentSkin.challengeType == ChallengeType.Twitter)
+        {
+            The.guiControl.skinToUnlock = currentSkin;
+            switch (currentSkin.challengeType)
+            {
+                case ChallengeType.Instagram:
+                    The.guiControl.UseSocial(Var.instagramWebLink, Var.instagramAppLink, MobileUtility.CheckInstagram(), The.guiControl.UnlockSkinSocial);
+                    break;
+                case ChallengeType.Facebook:
+                    The.guiControl.UseSocial(Var.facebookWebLink, Var.facebookAppLinkAndroid, MobileUtility.CheckFacebook(), The.guiControl.UnlockSkinSocial);
+                    break;
+                default:
+                    The.guiControl.UseSocial(Var.twitterWebLink, Var.twitterAppLink, MobileUtility.CheckTwitter(), The.guiControl.UnlockSkinSocial);
+                    break;
+            }
+        }
+        else if (currentSkin.buyForRealCurrency)
+        {
+            The.purchaser.BuyBoat(currentSkin.androidPurchaseString, 0, 0, button.transform);
+        }
+        else if (Var.secondCurrency >= currentSkin.price)
+        {
+            BuySkin(currentSkin, true);
+            ShowUnlockEffect();
+            RefreshShipInfo();
+        }
+    }
+
 	void LateUpdate()
     {
 

@@ -78,6 +78,13 @@ public class StoreScreen : MenuScreen
         }
     }
 
+    public override void Open()
+    {
+        base.Open();
+        RandomizeDailyOffers();
+        Refresh(true);
+    }
+
     /// <summary>
     /// Rebuilds every store card and page dot from scratch; calling it twice never duplicates cards
     /// because old ones are destroyed first.
