@@ -82,10 +82,17 @@ public class Driver
 		return UnityEngine.Object.FindObjectsOfType<T>();
 	}
 
-	/// <summary>Presses the active button of that name, when it can be pressed.</summary>
+	/// <summary>Presses the active button of that name, when it can be pressed; a toggle of that name
+	/// switches.</summary>
 	public bool Tap(string name)
 	{
 		Button button = Active<Button>().FirstOrDefault(b => b.name == name);
+		Toggle toggle = Active<Toggle>().FirstOrDefault(t => t.name == name);
+		if (button == null && toggle != null && toggle.interactable)
+		{
+			toggle.isOn = !toggle.isOn;
+			return true;
+		}
 		if (button == null)
 		{
 			output.WriteLine("no button " + name);
@@ -119,6 +126,7 @@ public class Driver
 				output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
 			}
 		}
-		output.WriteLine("buttons: " + string.Join(", ", Active<Button>().Select(b => b.interactable ? b.name : b.name + " (off)")));
+		output.WriteLine("buttons: " + string.Join(", ", Active<Button>().Select(b => b.interactable ? b.name : b.name + " (off)")
+			.Concat(Active<Toggle>().Select(t => t.name + (t.isOn ? " [on]" : " [off]")))));
 	}
 }

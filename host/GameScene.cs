@@ -25,6 +25,7 @@ public static class GameScene
 		Physics.layerNames[SolidLayer] = "Solid";
 		Physics.layerNames[BoatLayer] = "Boat";
 		PlayerLoop.RegisterScene("Game", Build);
+		Module.InitAndroidCustomAPI();
 		PlayerLoop.LoadNow("Game");
 	}
 
@@ -472,10 +473,10 @@ public static class GameScene
 		gui.gameOverRemoveAdsButton = Add<Button>("gameOverRemoveAdsButton", places["GameOver"]);
 		Fill(gui, GuiPlace);
 		gui.gameOverTwitterButton.gameObject.SetActive(false);
+		BuildDebugMenu();
 		gui.perfectText.gameObject.AddComponent<CanvasGroup>();
 		gui.racePositionText.gameObject.AddComponent<Animator>();
 		gui.levelUpEffect.particleSystems = new[] { Add<ParticleSystem>("Particles", gui.levelUpEffect.transform) };
-		Sliders();
 
 		Tutorial tutorial = places["tutorial"].GetComponent<Tutorial>();
 		tutorial.tutorialObject = gui.tutorialUI;
@@ -713,14 +714,25 @@ public static class GameScene
 		new[] { "gameOverRemoveAdsButton", "GameOverRemoveAdsShine", "GameOverRemoveAdsPurchased" }
 	};
 
-	static void Sliders()
+	/// <summary>The debug menu of a development build: sliders, cheat toggles and cheat buttons.</summary>
+	static void BuildDebugMenu()
 	{
 		Slider[] sliders = { gui.debugSensitivitySlider, gui.debugAirSensitivitySlider, gui.debugMaxAngleSlider, gui.debugDragSlider, gui.debugSpeedMultiplierSlider, gui.debugMinSpeedSlider, gui.debugAccelerationSlider, gui.debugBoostSlider, gui.debugTutorialSlowdownSlider, gui.debugJumpMultiplierSlider };
+		string[] setters = { "SetSensitivity", "SetAirSensitivity", "SetMaxAngle", "SetDrag", "SetSpeedMultiplier", "SetMinSpeed", "SetAcceleration", "SetBoost", "SetSlowdown", "SetJumpBoost" };
 		float[] max = { 10000, 5000, 90, 10, 5, 50, 100, 50, 10, 5 };
 		for (int i = 0; i < sliders.Length; i++)
 		{
 			sliders[i].minValue = i == 8 ? -10 : 0;
 			sliders[i].maxValue = max[i];
+			sliders[i].onValueChanged.AddPersistentListener(gui, setters[i]);
+		}
+		Transform menu = gui.debugMenu.transform;
+		gui.disableAdsToggle.onValueChanged.AddPersistentListener(gui, "ToggleAds");
+		Add<Toggle>("GodmodeToggle", menu).onValueChanged.AddPersistentListener(gui, "ToggleGodmodeCheat");
+		Add<Toggle>("AlwaysPerfectToggle", menu).onValueChanged.AddPersistentListener(gui, "TogglePerfectCheat");
+		foreach (string cheat in new[] { "AddCoinsCheat", "AddSecondCurrencyCheat", "AddAllShips", "DebugSkipLevel", "ToggleDebugConsole", "ClearDebugConsole", "ShowMediationSuite", "TestBuyButton", "KetchappSquareFetch", "UnsinkablePopupButton" })
+		{
+			On(Obj(cheat, menu), gui, cheat);
 		}
 	}
 }

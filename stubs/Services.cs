@@ -205,13 +205,15 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform : ISocialPlatform
 	{
 		public static bool DebugLogEnabled;
-		public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
 		readonly LocalUser user = new LocalUser();
 
 		public static PlayGamesPlatform Activate()
 		{
-			Social.Active = Instance;
-			return Instance;
+			if (!(Social.Active is PlayGamesPlatform))
+			{
+				Social.Active = new PlayGamesPlatform();
+			}
+			return (PlayGamesPlatform)Social.Active;
 		}
 
 		public ILocalUser localUser
