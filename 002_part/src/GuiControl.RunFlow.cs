@@ -147,6 +147,7 @@ public partial class GuiControl
 		Var.bestFlipsInRun = Mathf.Max(Var.bestFlipsInRun, player.totalFlipCount);
 		Var.bestEndOfRunScore = System.Math.Max(Var.bestEndOfRunScore, Var.score);
 		GameLogic.OnAddScoreToLeaderborad((long)Var.bestEndOfRunScore);
+		PaceInterstitial(player, finished);
 
 		if (!Var.tutorialCompleted)
 		{
@@ -177,7 +178,6 @@ public partial class GuiControl
 		{
 			Var.needsRateUsPopup = true;
 		}
-		PaceInterstitial(player, finished);
 	}
 
 	/// <summary>
