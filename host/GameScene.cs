@@ -486,7 +486,7 @@ public static class GameScene
 
 		OfflineBonus offline = root.AddComponent<OfflineBonus>();
 		offline.doublePointsButton = On(Obj("doublePointsButton", places["OfflineCoins"]), gui, "OfflineDoubleButton");
-		On(Obj("CollectButton", places["OfflineCoins"]), offline, "ClosePopup");
+		On(Obj("OfflineCollectButton", places["OfflineCoins"]), offline, "ClosePopup");
 		Fill(offline, name => places["OfflineCoins"]);
 		foreach (MenuScreen screen in guiRoot.GetComponentsInChildren<MenuScreen>(true))
 		{
@@ -535,7 +535,7 @@ public static class GameScene
 		shop.button = On(Obj("BuyButton", shop.transform), shop, "MainButton");
 		shop.tryButton = On(Obj("TryButton", shop.transform), shop, "TryBoatSelected").gameObject;
 		shop.playButton = On(Obj("PlayButton", shop.transform), shop, "SelectBoatToPlay").gameObject;
-		On(Obj("CloseButton", shop.transform), gui, "CloseShopButton");
+		On(Obj("ShopCloseButton", shop.transform), gui, "CloseShopButton");
 		List<ShopMenu.PowerIcon> icons = new List<ShopMenu.PowerIcon>();
 		foreach (BoatPower.Type type in System.Enum.GetValues(typeof(BoatPower.Type)))
 		{
@@ -557,10 +557,18 @@ public static class GameScene
 			backgrounds.Add(new StoreScreen.CardBackground { color = color, backgroundSprite = Asset<Sprite>(color + "Card"), borderSprite = Asset<Sprite>(color + "Border") });
 		}
 		store.cardBackgrounds = backgrounds.ToArray();
-		On(Obj("CloseButton", store.transform), main, "Open");
+		On(Obj("StoreCloseButton", store.transform), main, "Open");
+		StoreCard card = Add<StoreCard>("storeCardTemplate", store.transform);
+		store.storeCardTemplate = card;
+		foreach (string part in new[] { "gemsRewardHolder", "coinsRewardHolder", "timerHolder" })
+		{
+			typeof(StoreCard).GetField(part).SetValue(card, Obj(part, card.transform));
+		}
+		card.normalBuyButton = Add<Button>("normalBuyButton", card.transform);
+		card.buyWithGemsButton = Add<Button>("buyWithGemsButton", card.transform);
+		Fill(card, CardPlace);
 		Fill(store);
 		store.pageIconTemplate.gameObject.SetActive(false);
-		StoreCard card = store.storeCardTemplate;
 		card.gameObject.SetActive(false);
 		card.coinPiles = new[] { Obj("CoinPile0", card.transform), Obj("CoinPile1", card.transform), Obj("CoinPile2", card.transform) };
 		card.gemPiles = new[] { Obj("GemPile0", card.transform), Obj("GemPile1", card.transform), Obj("GemPile2", card.transform) };
@@ -583,8 +591,30 @@ public static class GameScene
 		On(Obj("CancelButton", places["ExitPopup"]), gui, "CancelQuit");
 		On(Obj("OkButton", places["ErrorPopup"]), purchaser, "CloseErrorPopup");
 		On(Obj("EquipButton", places["ChallengeCompletePopup"]), gui, "CloseBoatPopup", true);
-		On(Obj("CloseButton", places["ChallengeCompletePopup"]), gui, "CloseBoatPopup", false);
-		On(Obj("CloseButton", places["PowerUpPopup"]), gui, "CloseUnsinkablePopup");
+		On(Obj("ChallengeCloseButton", places["ChallengeCompletePopup"]), gui, "CloseBoatPopup", false);
+		On(Obj("PowerUpCloseButton", places["PowerUpPopup"]), gui, "CloseUnsinkablePopup");
+	}
+
+	/// <summary>Where a store card's parts sit: the texts inside the holder or button they belong to.</summary>
+	static Transform CardPlace(string field)
+	{
+		StoreCard card = places["Store"].GetComponent<StoreScreen>().storeCardTemplate;
+		switch (field)
+		{
+			case "gemsRewardText":
+				return card.gemsRewardHolder.transform;
+			case "coinsRewardText":
+				return card.coinsRewardHolder.transform;
+			case "timerText":
+				return card.timerHolder.transform;
+			case "priceText":
+				return card.normalBuyButton.transform;
+			case "gemsPriceText":
+			case "gemIconImage":
+				return card.buyWithGemsButton.transform;
+			default:
+				return card.transform;
+		}
 	}
 
 	static OfferData Offer(string id, int coins, int gems)
@@ -635,7 +665,7 @@ public static class GameScene
 		On(luckyFind.doubleBtn, gui, "LuckyFindDoubleButton");
 		DuckyPopup special = places["SpecialBoatPopup"].GetComponent<DuckyPopup>();
 		On(Obj("BuyButton", special.transform), gui, "SpecialBoatBuyButton");
-		On(Obj("CloseButton", special.transform), special, "ClosePopup");
+		On(Obj("SpecialBoatCloseButton", special.transform), special, "ClosePopup");
 		Button later = On(Obj("LaterButton", places["RateUs"]), places["RateUs"].GetComponent<RateUs>(), "Back");
 		Wire(later, places["MainScreen"].GetComponent<MainMenu>(), "Open");
 	}
