@@ -548,7 +548,8 @@ public static class GameScene
 		store.regularOffers = new[] { Offer("gems.small", 0, 100), Offer("gems.medium", 0, 350), Offer("gems.large", 2000, 1200) };
 		store.removeAdsOffer = Offer(Purchaser.androidConsumable, 0, 50);
 		store.removeAdsOffer.removeAds = true;
-		store.dailyOffers = new[] { Offer("daily.pack", 1000, 100) };
+		store.dailyOffers = new[] { Offer("daily.speedboat", 0, 0) };
+		store.dailyOffers[0].skin = logic.shipSkins[1];
 		store.dailyOffersSlot1 = new OfferData[0];
 		store.dailyOffersSlot2 = new OfferData[0];
 		List<StoreScreen.CardBackground> backgrounds = new List<StoreScreen.CardBackground>();
@@ -564,6 +565,7 @@ public static class GameScene
 		{
 			typeof(StoreCard).GetField(part).SetValue(card, Obj(part, card.transform));
 		}
+		card.buttonHolder = (RectTransform)Obj("buttonHolder", card.transform).transform;
 		card.normalBuyButton = Add<Button>("normalBuyButton", card.transform);
 		card.buyWithGemsButton = Add<Button>("buyWithGemsButton", card.transform);
 		Fill(card, CardPlace);
@@ -608,7 +610,7 @@ public static class GameScene
 			case "timerText":
 				return card.timerHolder.transform;
 			case "priceText":
-				return card.normalBuyButton.transform;
+				return card.buttonHolder;
 			case "gemsPriceText":
 			case "gemIconImage":
 				return card.buyWithGemsButton.transform;

@@ -226,16 +226,16 @@ public class MenuRuleTests : GameTest
 	}
 
 	[Fact]
-	public void StorePricesReadBuyWhenTheStoreHasNoneAndGemPricesForBoats()
+	public void StorePricesReadBuyWithoutAStorePriceFreeOrTheBoatsGems()
 	{
 		Driver game = LaunchToMenu();
 		game.Tap("StoreButton");
 		game.Run("wait 0.5");
-		Text[] prices = The.guiControl.storeMenu.GetComponentsInChildren<Text>().Where(t => t.name == "priceText").ToArray();
+		string[] prices = The.guiControl.storeMenu.GetComponentsInChildren<Text>().Where(t => t.name.EndsWith("riceText")).Select(t => t.text).ToArray();
 
-		Assert.Contains("BUY", prices.Select(t => t.text));
-		Assert.Contains("FREE", prices.Select(t => t.text));
-		Assert.Equal("1.5K", Rennotra.Math.Math.GetNumberWithSuffix(1500, 1, false, 0));
+		Assert.Contains("BUY", prices);
+		Assert.Contains("FREE", prices);
+		Assert.Contains("150", prices);
 	}
 
 	[Fact]
@@ -255,6 +255,23 @@ public class MenuRuleTests : GameTest
 		Launch().Run("wait 3");
 		Assert.Equal(2, Var.missionsSeen);
 		Assert.Equal(new[] { ChallengeType.Jumps, ChallengeType.RampJumps, ChallengeType.DoubleFlips }, The.missionScreen.missions.Select(m => m.challenge).ToArray());
+	}
+
+	[Fact]
+	public void OnlyAPaidPurchaseGrantsItsOffer()
+	{
+		Driver game = LaunchToMenu();
+		game.Tap("StoreButton");
+		game.Run("wait 0.5");
+		Assert.True(game.Tap("normalBuyButton"));
+		game.Run("wait 0.5");
+		Assert.Equal(0, Var.secondCurrency);
+
+		The.purchaser.BuyConsumable("gems.small", 0, 100);
+		UnityEngine.Purchasing.UnityPurchasing.CompletePurchase("gems.small");
+		Assert.Equal(100, Var.secondCurrency);
+		UnityEngine.Purchasing.UnityPurchasing.CompletePurchase(Purchaser.androidConsumable);
+		Assert.False(Var.adsEnabled);
 	}
 
 	[Fact]
