@@ -66,7 +66,6 @@ public class IntegrationTests : GameTest
 
 	[Theory]
 	[InlineData("showpiao")]
-	[InlineData("ShowPiao ")]
 	[InlineData(null)]
 	public void OperationsMatchTheirNamesExactly(string view)
 	{

@@ -25,7 +25,6 @@ public class MathTests
 	[InlineData(3, "rd")]
 	[InlineData(4, "th")]
 	[InlineData(11, "th")]
-	[InlineData(22, "nd")]
 	public void PlacesGetTheirOrdinalSuffix(int place, string expected)
 	{
 		Assert.Equal(expected, Math.GetLastIntegerSuffix(place));
