@@ -188,7 +188,6 @@ namespace UnityEngine
 			copy.activeSelf = source.activeSelf;
 			copy.layer = source.layer;
 			copy.isStatic = source.isStatic;
-			copy.tag = source.tag;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			foreach (Component c in source.components)
@@ -314,7 +313,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken;
 		public int layer;
 		public bool isStatic;
-		public string tag = "Untagged";
 		public bool activeSelf { get; internal set; } = true;
 
 		public Transform transform { get; private set; }
@@ -430,19 +428,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-			{
-				if (c is T t && !c.destroyed)
-				{
-					list.Add(t);
-				}
-			}
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -488,10 +473,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName, object value = null)
-		{
-			PlayerLoop.Send(this, methodName, value);
-		}
 	}
 
 	public class Component : Object
@@ -525,12 +506,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
@@ -539,11 +514,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -616,17 +586,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines)
-			{
-				if (c.Holds(routine))
-				{
-					c.stopped = true;
-				}
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines)
@@ -635,21 +594,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			PlayerLoop.Call(this, methodName, null);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class ScriptableObject : Object
@@ -670,18 +614,6 @@ namespace UnityEngine
 		internal bool done;
 		internal object waiting;
 		internal double resumeAt;
-
-		internal bool Holds(IEnumerator routine)
-		{
-			foreach (IEnumerator e in stack)
-			{
-				if (ReferenceEquals(e, routine))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 	}
 
 	public class YieldInstruction
@@ -706,14 +638,6 @@ namespace UnityEngine
 		{
 			seconds = time;
 		}
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -40,10 +40,6 @@ namespace UnityEngine
 			this.direction = direction.normalized;
 		}
 
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
-		}
 	}
 
 	public struct RaycastHit
@@ -146,19 +142,9 @@ namespace UnityEngine
 			transform.position = target;
 		}
 
-		public void MoveRotation(Quaternion target)
-		{
-			transform.rotation = target;
-		}
-
 		public bool IsSleeping()
 		{
 			return stillSteps > 50;
-		}
-
-		public void WakeUp()
-		{
-			stillSteps = 0;
 		}
 
 		public void ResetCenterOfMass()
@@ -298,7 +284,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		/// <summary>Layer names by number, as the project settings would hold them.</summary>
 		public static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
@@ -361,11 +346,6 @@ namespace UnityEngine
 				ignored.Remove((collider1, collider2));
 				ignored.Remove((collider2, collider1));
 			}
-		}
-
-		public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-		{
-			return ignored.Contains((collider1, collider2));
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)

@@ -13,10 +13,7 @@ namespace UnityEngine
 
 		public string name { get; internal set; }
 
-		public GameObject[] GetRootGameObjects()
-		{
-			return roots.ToArray();
-		}
+
 	}
 
 	public static class PlayerLoop
@@ -43,11 +40,6 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static int FrameCount { get; private set; }
-
-		public static Scene ActiveScene
-		{
-			get { return scene; }
-		}
 
 		public static void RegisterScene(string sceneName, Action build)
 		{
@@ -496,7 +488,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunCoroutines(bool fixedStep)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in running.ToArray())
 			{
@@ -506,7 +498,7 @@ namespace UnityEngine
 					c.owner.coroutines.Remove(c);
 					continue;
 				}
-				if ((c.waiting is WaitForFixedUpdate) == fixedStep && Ready(c))
+				if (Ready(c))
 				{
 					Advance(c);
 				}
@@ -561,11 +553,10 @@ namespace UnityEngine
 				Time.inFixedStep = true;
 				Each("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
-				RunCoroutines(true);
 				Time.inFixedStep = false;
 			}
 			Each("Update");
-			RunCoroutines(false);
+			RunCoroutines();
 			LeanTween.Update();
 			Each("LateUpdate");
 			EndFrame();
@@ -661,11 +652,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName)
 		{
 			PlayerLoop.RequestScene(sceneName);
-		}
-
-		public static Scene GetActiveScene()
-		{
-			return PlayerLoop.ActiveScene;
 		}
 	}
 }

@@ -11,11 +11,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Color> globalColors = new Dictionary<string, Color>();
 		static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
 
-		public static Shader Find(string shaderName)
-		{
-			return new Shader { name = shaderName };
-		}
-
 		public static void SetGlobalColor(string propertyName, Color value)
 		{
 			globalColors[propertyName] = value;
@@ -31,17 +26,9 @@ namespace UnityEngine
 			globalFloats[propertyName] = value;
 		}
 
-		public static float GetGlobalFloat(string propertyName)
-		{
-			return globalFloats.TryGetValue(propertyName, out float f) ? f : 0f;
-		}
 	}
 
 	public class Texture : Object
-	{
-	}
-
-	public class Texture2D : Texture
 	{
 	}
 
@@ -86,10 +73,6 @@ namespace UnityEngine
 			colors[propertyName] = value;
 		}
 
-		public Color GetColor(string propertyName)
-		{
-			return colors.TryGetValue(propertyName, out Color c) ? c : Color.clear;
-		}
 	}
 
 	public class Mesh : Object
@@ -140,10 +123,6 @@ namespace UnityEngine
 			set { material = value.Length > 0 ? value[0] : null; }
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return new[] { sharedMaterial }; }
-		}
 
 		public virtual Bounds bounds
 		{
@@ -168,10 +147,6 @@ namespace UnityEngine
 				return world;
 			}
 		}
-	}
-
-	public class SkinnedMeshRenderer : Renderer
-	{
 	}
 
 	public class Camera : Behaviour
@@ -241,11 +216,6 @@ namespace UnityEngine
 			triggers.Add(triggerName);
 		}
 
-		public void ResetTrigger(string triggerName)
-		{
-			triggers.Remove(triggerName);
-		}
-
 		public void SetBool(string boolName, bool value)
 		{
 			bools[boolName] = value;
@@ -282,9 +252,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop;
 		public float minDistance = 1f;
-		public float maxDistance = 500f;
 		public float spatialBlend;
 		[NonSerialized] public bool isPlaying;
 
@@ -293,16 +261,7 @@ namespace UnityEngine
 			isPlaying = true;
 		}
 
-		public void Stop()
-		{
-			isPlaying = false;
-		}
 
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-		{
-			clip = oneShot;
-			isPlaying = true;
-		}
 	}
 
 	public class AudioListener : Behaviour

@@ -39,16 +39,6 @@ namespace UnityEngine
 			get { return realTime; }
 		}
 
-		public static float unscaledTime
-		{
-			get { return realTime; }
-		}
-
-		public static int frameCount
-		{
-			get { return PlayerLoop.FrameCount; }
-		}
-
 		internal static void BeginFrame(float frame)
 		{
 			frameDelta = frame;
@@ -68,7 +58,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Escape, Space, Return, UpArrow, DownArrow, LeftArrow, RightArrow,
+		None, Escape, UpArrow, LeftArrow, RightArrow,
 		Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
 		Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
 		Joystick1Button10, Joystick1Button11, Joystick1Button12, Joystick1Button13, Joystick1Button14,
@@ -80,20 +70,13 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static bool mouseHeld;
-		static bool mousePressed;
 
 		public static Vector3 mousePosition { get; set; }
 
 		public static bool GetMouseButton(int button)
 		{
 			return button == 0 && mouseHeld;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button == 0 && mousePressed;
 		}
 
 		public static bool GetKey(KeyCode key)
@@ -106,12 +89,9 @@ namespace UnityEngine
 			return pressed.Contains(key);
 		}
 
+		/// <summary>"Horizontal" follows the left and right arrow keys.</summary>
 		public static float GetAxis(string axisName)
 		{
-			if (axes.TryGetValue(axisName, out float value))
-			{
-				return value;
-			}
 			if (axisName == "Horizontal")
 			{
 				return (held.Contains(KeyCode.RightArrow) ? 1f : 0f) - (held.Contains(KeyCode.LeftArrow) ? 1f : 0f);
@@ -121,10 +101,6 @@ namespace UnityEngine
 
 		public static void SetMouseButton(bool down)
 		{
-			if (down && !mouseHeld)
-			{
-				mousePressed = true;
-			}
 			mouseHeld = down;
 		}
 
@@ -140,24 +116,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SetAxis(string axisName, float value)
-		{
-			axes[axisName] = value;
-		}
-
 		internal static void EndFrame()
 		{
 			pressed.Clear();
-			mousePressed = false;
 		}
 
 		internal static void Reset()
 		{
 			held.Clear();
 			pressed.Clear();
-			axes.Clear();
 			mouseHeld = false;
-			mousePressed = false;
 			mousePosition = Vector3.zero;
 		}
 	}
@@ -166,7 +134,6 @@ namespace UnityEngine
 	{
 		public static int width = 1080;
 		public static int height = 1920;
-		public static float dpi = 420;
 	}
 
 	public enum NetworkReachability
@@ -211,11 +178,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
 		/// <summary>Logs the address and leaves for the other app: pause now, back next frame.</summary>
 		public static void OpenURL(string url)
 		{
@@ -229,10 +191,6 @@ namespace UnityEngine
 			});
 		}
 
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-		}
 	}
 
 	public static class Debug
@@ -250,20 +208,11 @@ namespace UnityEngine
 			output(Convert.ToString(message, CultureInfo.InvariantCulture));
 		}
 
-		public static void LogWarning(object message)
-		{
-			output("WARNING: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			output("ERROR: " + message);
 		}
 
-		public static void LogException(Exception exception)
-		{
-			PlayerLoop.Report(exception);
-		}
 	}
 
 	/// <summary>PlayerPrefs kept in a JSON file in persistentDataPath, written on each change.</summary>
@@ -328,17 +277,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Save();
-		}
-
 		public static void DeleteAll()
 		{
 			Values.Clear();
@@ -355,16 +293,13 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel = "Android phone";
-		public static string deviceUniqueIdentifier = "headless-device";
 	}
 
+	/// <summary>The phone's vibrator: there is none here.</summary>
 	public static class Handheld
 	{
-		public static int vibrations;
-
 		public static void Vibrate()
 		{
-			vibrations++;
 		}
 	}
 

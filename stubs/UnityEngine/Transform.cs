@@ -51,16 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
@@ -175,11 +165,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.up; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = localPos + localRot * Vector3.Scale(localScl, point);
@@ -198,26 +183,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRot = localRot * Quaternion.Euler(eulers);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			rotation = Quaternion.LookRotation(worldPosition - position);
-		}
-
 		public void SetAsLastSibling()
 		{
 			if (!(parentTransform is null))
@@ -227,17 +192,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; !(t is null); t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, other))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 	}
 
 	/// <summary>

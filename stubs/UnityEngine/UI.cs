@@ -38,11 +38,6 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return persistentCalls.Count;
-		}
-
 		protected void InvokePersistent(object[] dynamicArgs)
 		{
 			foreach (PersistentCall call in persistentCalls.ToArray())
@@ -98,11 +93,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			(listeners ?? (listeners = new List<UnityAction>())).Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			listeners?.Remove(call);
 		}
 
 		public void RemoveAllListeners()
@@ -172,13 +162,11 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
@@ -190,7 +178,6 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite;
 		public Sprite pressedSprite;
 		public Sprite disabledSprite;
 	}
