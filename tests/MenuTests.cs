@@ -6,6 +6,16 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
+	/// <summary>Opens the shop from the menu and browses to the named boat.</summary>
+	Driver ShopAt(string boat)
+	{
+		Driver game = LaunchToMenu();
+		game.Tap("ShopButton");
+		game.Run("wait 0.5");
+		BrowseTo(game, boat);
+		return game;
+	}
+
 	/// <summary>Browses the shop with the held touch until the named boat is in the middle.</summary>
 	static void BrowseTo(Driver game, string boat)
 	{
@@ -55,10 +65,7 @@ public class MenuTests : GameTest
 	public void ABoatBoughtWithGemsStaysOwnedAtTheNextLaunch()
 	{
 		Var.secondCurrency = 200;
-		Driver game = LaunchToMenu();
-		game.Tap("ShopButton");
-		game.Run("wait 0.5");
-		BrowseTo(game, "Speedboat");
+		Driver game = ShopAt("Speedboat");
 
 		Assert.True(game.Tap("BuyButton"));
 		Assert.Equal(50, Var.secondCurrency);
@@ -75,10 +82,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ABoatForMoneyEndsInThePurchaseError()
 	{
-		Driver game = LaunchToMenu();
-		game.Tap("ShopButton");
-		game.Run("wait 0.5");
-		BrowseTo(game, "Duck");
+		Driver game = ShopAt("Duck");
 
 		Assert.True(game.Tap("BuyButton"));
 		game.Run("wait 0.5");
@@ -93,10 +97,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void TryingABoatWithPowersTakesItIntoTheNextRun()
 	{
-		Driver game = LaunchToMenu();
-		game.Tap("ShopButton");
-		game.Run("wait 0.5");
-		BrowseTo(game, "Hovercraft");
+		Driver game = ShopAt("Hovercraft");
 
 		Assert.True(game.Tap("TryButton"));
 
@@ -108,10 +109,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void FollowingUnlocksTheSocialBoat()
 	{
-		Driver game = LaunchToMenu();
-		game.Tap("ShopButton");
-		game.Run("wait 0.5");
-		BrowseTo(game, "Sailboat");
+		Driver game = ShopAt("Sailboat");
 
 		Assert.True(game.Tap("BuyButton"));
 		game.Run("wait 1");
