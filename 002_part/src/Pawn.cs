@@ -106,13 +106,20 @@ public class Pawn : MonoBehaviour
 		float previousGround = groundHeight;
 		RaycastHit hit;
 		bool overWater = Physics.Raycast(transform.position + Vector3.up * 3f, Vector3.down, out hit, 100f, The.gameLogic.waterLayer);
-		groundHeight = overWater ? hit.point.y : float.NegativeInfinity;
+		// Under the surface the ray starts inside the water and finds none: a wreck keeps the level it
+		// last knew.
+		groundHeight = overWater ? hit.point.y : crashed ? previousGround : float.NegativeInfinity;
 
 		if (crashed)
 		{
 			if (crashType == CrashType.Sinking)
 			{
+				// A sunk boat goes down slowly and settles a few metres under the surface.
 				rb.velocity = new Vector3(rb.velocity.x, -1f, rb.velocity.z);
+				if (transform.position.y < groundHeight - 3f)
+				{
+					transform.position = new Vector3(transform.position.x, groundHeight - 3f, transform.position.z);
+				}
 			}
 			else if (transform.position.y < groundHeight && rb.velocity.y < 0f)
 			{
