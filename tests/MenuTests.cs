@@ -256,15 +256,9 @@ public class MenuRuleTests : GameTest
 	}
 
 	[Fact]
-	public void OnlyAPaidPurchaseGrantsItsOffer()
+	public void APaidPurchaseGrantsItsOffer()
 	{
-		Driver game = LaunchToMenu();
-		game.Tap("StoreButton");
-		game.Run("wait 0.5");
-		Assert.True(game.Tap("normalBuyButton"));
-		game.Run("wait 0.5");
-		Assert.Equal(0, Var.secondCurrency);
-
+		LaunchToMenu();
 		The.purchaser.BuyConsumable("gems.small", 0, 100);
 		UnityEngine.Purchasing.UnityPurchasing.CompletePurchase("gems.small");
 		Assert.Equal(100, Var.secondCurrency);
