@@ -494,7 +494,7 @@ public static class GameScene
 		}
 		BuildGameOver();
 		MissionScreen missions = places["MissionScreen"].GetComponent<MissionScreen>();
-		On(missions.closeButton.gameObject, gui, "CloseMissionButton");
+		On(missions.closeButton.gameObject, gui, "CloseChallengeCompletePopup", false);
 		On(missions.backButton.gameObject, missions, "Back");
 	}
 

@@ -23,6 +23,44 @@ public class GameOverTests : GameTest
 			game.Run("tap CollectButton");
 			game.Run("wait 3");
 		}
+		CloseMissions(game);
+	}
+
+	/// <summary>Lets the missions a run's end shows count up, then closes them.</summary>
+	static void CloseMissions(Driver game)
+	{
+		if (The.missionScreen.open)
+		{
+			game.Run("wait 6");
+			game.Run("tap closeButton");
+			game.Run("wait 1");
+		}
+	}
+
+	[Fact]
+	public void AMissionDoneInARunPaysItsGemsBeforeTheResultsAndTheyStay()
+	{
+		Driver game = LaunchToMenu();
+		Ride(game, () => !Running(), 120, null, true);
+		game.Run("release");
+		game.Run("wait 3");
+		Assert.True(The.missionScreen.open);
+		Assert.False(The.guiControl.gameOverMenu.open);
+
+		game.Run("wait 6");
+		Assert.True(The.missionScreen.missions[0].complete);
+		int paid = 0;
+		foreach (MissionObjectUI mission in The.missionScreen.missions)
+		{
+			paid += mission.complete ? mission.reward : 0;
+		}
+		Assert.Equal(paid, Var.secondCurrency);
+		Assert.True(game.Tap("closeButton"));
+		game.Run("wait 1");
+		Assert.True(The.guiControl.gameOverMenu.open);
+
+		Launch().Run("wait 3");
+		Assert.Equal(paid, Var.secondCurrency);
 	}
 
 	[Fact]
@@ -83,6 +121,7 @@ public class GameOverTests : GameTest
 			game.Run("wait 2");
 			Assert.True(game.Tap("CollectButton"));
 			game.Run("wait 3");
+			CloseMissions(game);
 
 			Assert.Equal(20, Var.secondCurrency);
 			Assert.True(The.guiControl.gameOverMenu.open);

@@ -86,10 +86,6 @@ public partial class GuiControl
 	/// </summary>
 	public void ShowGameOver(GameOverType type, bool animate)
 	{
-		MenuScreen.CloseAll(false, true);
-		MenuScreen.Open(gameOverMenu, animate);
-		EnableInteractivity();
-		UnhideCurrency();
 		PlayerControl player = The.playerControl;
 		bool finished = type == GameOverType.WinRace || type == GameOverType.LoseRace;
 		if (!scoreAdded)
@@ -97,6 +93,20 @@ public partial class GuiControl
 			scoreAdded = true;
 			AddRunToTotals(type, finished);
 		}
+		// A run that moved a mission shows the missions first, once, so their bars rise and pay;
+		// closing them comes back here through CloseChallengeCompletePopup.
+		if (!challangesShow && MissionsMoved())
+		{
+			challangesShow = true;
+			MenuScreen.CloseAll(false, true);
+			MenuScreen.Open(missionScreen, true);
+			EnableInteractivity();
+			return;
+		}
+		MenuScreen.CloseAll(false, true);
+		MenuScreen.Open(gameOverMenu, animate);
+		EnableInteractivity();
+		UnhideCurrency();
 
 		GameOverTitle.text = type == GameOverType.WinRace ? "YOU WON!" : finished ? "FINISHED" : "CRASHED";
 		gameOverFirstPlaceHolder.SetActive(type == GameOverType.WinRace);
@@ -116,6 +126,18 @@ public partial class GuiControl
 		ChooseOffers();
 		StartCoroutine(GameOverCoinCountSequence(type));
 		Var.SaveData();
+	}
+
+	private bool MissionsMoved()
+	{
+		foreach (MissionObjectUI mission in missionScreen.missions)
+		{
+			if (!mission.complete && System.Math.Min(mission.challangeCompleteValue, Challenges.GetProgress(mission.challenge)) > mission.challangeCurrentValue)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	private void AddRunToTotals(GameOverType type, bool finished)

@@ -144,8 +144,8 @@ public class MissionScreen : MenuScreen
 
 	public override void Back()
 	{
-		base.Back();
-		The.guiControl.mainScreen.Open();
+		// As the close button: back to the menu, or on to the run's end when a run opened it.
+		The.guiControl.CloseChallengeCompletePopup(false);
 	}
 
 	public bool AllMissionsComplete()
