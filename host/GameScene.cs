@@ -186,6 +186,8 @@ public static class GameScene
 			Level("Sunset", new Color(1f, 0.6f, 0.4f), new[] { track.simpleJump, obstacles, bigRamp, coins })
 		};
 		track.bonusLevels = new[] { Level("Bonus", new Color(1f, 0.9f, 0.3f), new[] { track.simpleJump, bigRamp, coins }) };
+		// Each full cycle of the levels adds a set of bonus pieces to the pool; these levels add none.
+		track.bonusPieces1 = track.bonusPieces2 = track.bonusPieces3 = track.bonusPieces4 = track.bonusPieces5 = track.bonusPieces6 = new TrackScript[0];
 		track.coinShapes = new[] { CoinShape("Ring"), CoinShape("Line") };
 
 		RacingControl racing = Add<RacingControl>("RacingControl");

@@ -40,6 +40,21 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void RacesPastTheFirstCycleOfLevelsRunToTheirFinish()
+	{
+		for (int level = 3; level <= 5; level++)
+		{
+			Var.startingLevel = level;
+			Driver game = LaunchToMenu();
+			Ride(game, () => The.gameLogic.gameState != GameState.Gameplay, 120);
+
+			Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+			Assert.True(The.finishline.passed);
+			Assert.Equal((40 + level) * Var.tileLength - 10f, Var.levelCompleteDistance);
+		}
+	}
+
+	[Fact]
 	public void HittingABuoyEndsTheRunInACrash()
 	{
 		Driver game = LaunchToMenu();
@@ -48,6 +63,10 @@ public class RaceTests : GameTest
 		Assert.Equal(GameOverType.Crash, The.gameLogic.gameOverType);
 		Assert.Equal(Pawn.SpecificCrashType.SolidCrash, The.gameLogic.initialCrashType);
 		Assert.Equal(1, Var.timesCrashed);
+		game.Run("wait 3");
+		game.Tap("NoThanksButton");
+		game.Run("wait 1");
+		Assert.Equal("Crashed", The.guiControl.gameOverCrashDesc.text);
 	}
 }
 
@@ -124,10 +143,11 @@ public class RaceRuleTests : GameTest
 	}
 
 	[Fact]
-	public void LandingUpsideDownSinksTheBoat()
+	public void LandingUpsideDownAfterAFlipSinksTheBoatAndReadsSunk()
 	{
-		StartRace();
+		Driver game = StartRace();
 		Airborne(0.5f, 180);
+		player.flipCount = 1;
 		Driver.Wait(0.2f);
 
 		Assert.True(player.crashed);
@@ -136,6 +156,9 @@ public class RaceRuleTests : GameTest
 		Driver.Wait(3f);
 		Assert.Equal(GameState.GameOver, The.gameLogic.gameState);
 		Assert.Equal(GameOverType.Crash, The.gameLogic.gameOverType);
+		game.Tap("NoThanksButton");
+		game.Run("wait 1");
+		Assert.Equal("Sunk", The.guiControl.gameOverCrashDesc.text);
 	}
 
 	[Fact]

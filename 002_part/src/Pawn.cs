@@ -203,6 +203,8 @@ public class Pawn : MonoBehaviour
 		// Landing on the back sinks the boat; Landing itself still runs first for the player's
 		// perfect-landing check.
 		bool upsideDown = transform.up.y < 0f;
+		// The jump's flips are kept for the crash to tell a sink after a flip; Landing clears them.
+		preCrashFlipCount = flipCount;
 		Landing();
 		if (upsideDown)
 		{
