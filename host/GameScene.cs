@@ -670,8 +670,17 @@ public static class GameScene
 		DuckyPopup special = places["SpecialBoatPopup"].GetComponent<DuckyPopup>();
 		On(Obj("BuyButton", special.transform), gui, "SpecialBoatBuyButton");
 		On(Obj("SpecialBoatCloseButton", special.transform), special, "ClosePopup");
-		Button later = On(Obj("LaterButton", places["RateUs"]), places["RateUs"].GetComponent<RateUs>(), "Back");
-		Wire(later, places["MainScreen"].GetComponent<MainMenu>(), "Open");
+		RateUs rateUs = places["RateUs"].GetComponent<RateUs>();
+		rateUs.stars = new RateUs.Star[5];
+		for (int i = 0; i < rateUs.stars.Length; i++)
+		{
+			Button star = On(Obj("Star" + (i + 1), rateUs.transform), rateUs, "StarButton", i);
+			rateUs.stars[i] = new RateUs.Star { icon = star.GetComponent<Image>(), animator = star.gameObject.AddComponent<Animator>() };
+		}
+		rateUs.postRateBottom.SetActive(false);
+		On(Obj("RateButton", rateUs.postRateBottom.transform), rateUs, "RateButton");
+		rateUs.cancelButton.gameObject.name = "LaterButton";
+		On(rateUs.cancelButton.gameObject, rateUs, "Back");
 	}
 
 	static T MakeScreen<T>(string name, bool autoOrder = false) where T : MenuScreen

@@ -141,6 +141,61 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheDailyBoatIsSoldOnce()
+	{
+		Var.secondCurrency = 1000;
+		Driver game = LaunchToMenu();
+		game.Tap("StoreButton");
+		game.Run("wait 0.5");
+
+		Assert.True(game.Tap("buyWithGemsButton"));
+		game.Run("wait 0.1");
+		Assert.Contains("Speedboat", Var.boughtShips);
+		Assert.Equal(850, Var.secondCurrency);
+		Assert.False(game.Tap("buyWithGemsButton"));
+		Assert.Equal(850, Var.secondCurrency);
+	}
+
+	/// <summary>The menu after a win that asks for a rating: the next scene opens the popup.</summary>
+	Driver RateUsAtMenu()
+	{
+		Driver game = LaunchToMenu();
+		Var.needsRateUsPopup = true;
+		The.guiControl.ResetGame();
+		game.Run("wait 1");
+		Assert.True(MenuScreen.GetByName("RateUs").open);
+		return game;
+	}
+
+	[Fact]
+	public void RatingFillsTheStarsUpToTheTappedOneThenOpensTheStorePage()
+	{
+		Driver game = RateUsAtMenu();
+		System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+		Debug.output = log.Add;
+		RateUs rateUs = (RateUs)MenuScreen.GetByName("RateUs");
+		Assert.False(game.Tap("RateButton"));
+
+		Assert.True(game.Tap("Star4"));
+		Assert.Equal(4, RateUs.rating);
+		Assert.Equal(new[] { "fullStar", "fullStar", "fullStar", "fullStar", "emptyStar" }, rateUs.stars.Select(star => star.icon.sprite.name));
+		Assert.True(game.Tap("RateButton"));
+		Assert.Contains("OpenURL: " + Var.playStoreLink, log);
+		Assert.False(rateUs.open);
+		Assert.True(The.guiControl.mainScreen.open);
+	}
+
+	[Fact]
+	public void LeavingTheRatingByBackReturnsToTheMenu()
+	{
+		Driver game = RateUsAtMenu();
+		game.Run("key Escape");
+
+		Assert.False(MenuScreen.GetByName("RateUs").open);
+		Assert.True(The.guiControl.mainScreen.open);
+	}
+
+	[Fact]
 	public void ACompletedMissionPaysItsGems()
 	{
 		Driver game = LaunchToMenu();

@@ -105,7 +105,7 @@ public class StoreScreen : MenuScreen
         }
         pageIcons.Clear();
 
-        if (dailyOffer != null)
+        if (dailyOffer != null && dailyOffer.IsAvailable())
         {
             dailyOffersSection.gameObject.SetActive(true);
             GenerateCard(storeCardTemplate, dailyOffer, CardColorType.Purple, 1, false, dailyCardsHolder, StoreCard.Design.Wide, StoreCard.ButtonType.Normal);
