@@ -110,7 +110,7 @@ public class Driver
 	public void Show()
 	{
 		output.WriteLine("state: " + The.gameLogic.gameState + (The.gameLogic.gameState == GameState.MainMenu ? string.Empty : " (" + The.gameLogic.gameOverType + ")"));
-		output.WriteLine("screens: " + string.Join(", ", Active<MenuScreen>().Select(s => s.name)));
+		output.WriteLine("screens: " + string.Join(", ", Active<MenuScreen>().Select(s => s.name).Concat(The.guiControl.loadingScreen.activeInHierarchy ? new[] { "LoadingScreen" } : new string[0])));
 		output.WriteLine("coins: " + Var.totalScore.ToString(CultureInfo.InvariantCulture) + "  gems: " + Var.secondCurrency + "  level: " + Var.startingLevel + "  boat: " + Var.selectedShipName);
 		PlayerControl player = The.playerControl;
 		RectTransform bar = The.guiControl.distanceSlider;

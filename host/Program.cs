@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The start: does Unity's part and no more. Registers and loads the scene "Game", then runs the
 /// player loop on the typed commands of standard input or a file.
-/// Usage: host [--save FOLDER] [--seed N] [COMMAND-FILE]
+/// Usage: host [--save FOLDER] [--seed N] [--consent yes|no] [COMMAND-FILE]
 /// </summary>
 public static class Program
 {
@@ -23,6 +23,10 @@ public static class Program
 			else if (args[i] == "--seed" && i + 1 < args.Length)
 			{
 				seed = int.Parse(args[++i]);
+			}
+			else if (args[i] == "--consent" && i + 1 < args.Length)
+			{
+				Ketchapp.KetchappPromo.consentAnswer = args[++i] == "yes";
 			}
 			else
 			{

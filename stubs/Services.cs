@@ -2,9 +2,11 @@
 // analytics (Unity Analytics, GameAnalytics, Tenjin), sign-in and leaderboards (Social with a
 // Google Play Games stand-in that signs in a local user), billing (Unity IAP stand-in that
 // answers every purchase unpaid), ads (Heyzap stand-in: ads are available, shown and reported
-// finished), the consent and promo SDK (not a consent country), the Android Java bridge,
+// finished), the consent and promo SDK (a consent country only when the host says so, with the
+// player's answer), the Android Java bridge,
 // native popups, social app checks (none installed), haptics enums and an editor attribute.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -546,12 +548,16 @@ namespace Heyzap
 
 namespace Ketchapp
 {
-	/// <summary>Promo and consent SDK stand-in: this device is not in a consent country.</summary>
+	/// <summary>Promo and consent SDK stand-in: this device is in a consent country only when the
+	/// host gives the player's answer.</summary>
 	public static class KetchappPromo
 	{
+		/// <summary>The player's answer to the consent question; null outside a consent country.</summary>
+		public static bool? consentAnswer;
+
 		public static bool IsInGDPRCountry()
 		{
-			return false;
+			return consentAnswer.HasValue;
 		}
 
 		public static void FetchSquare()
@@ -580,6 +586,19 @@ namespace Ketchapp
 
 	public class KetchappCallbackBehaviour : MonoBehaviour
 	{
+		/// <summary>In a consent country the SDK asks the player a moment after start and calls back
+		/// with the answer.</summary>
+		IEnumerator Start()
+		{
+			if (!KetchappPromo.IsInGDPRCountry())
+			{
+				yield break;
+			}
+			yield return new WaitForSecondsRealtime(0.5f);
+			Debug.Log("Ketchapp: consent asked, answer " + KetchappPromo.consentAnswer.Value);
+			OnGDPRResult(new KetchappPromo.OnGDPRResultArgs { HasBeenAccepted = KetchappPromo.consentAnswer.Value });
+		}
+
 		public virtual void OnGDPRResult(KetchappPromo.OnGDPRResultArgs args)
 		{
 		}

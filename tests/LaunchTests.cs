@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using Heyzap;
+using Ketchapp;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +43,24 @@ public class LaunchTests : GameTest
 		Assert.Equal(missions, Array.ConvertAll(The.missionScreen.missions.ToArray(), m => m.challenge));
 		Assert.Equal(1, Var.missionsSeen);
 		Assert.False(Audio.enabled);
+	}
+
+	[Fact]
+	public void InAConsentCountryTheGameWaitsForTheAnswerAndStartsTheAdsOnceWithIt()
+	{
+		Driver game = Launch();
+		KetchappPromo.consentAnswer = true;
+		List<string> log = new List<string>();
+		Debug.output = log.Add;
+		game.Run("wait 0.3");
+		Assert.False(HeyzapAds.started);
+		Assert.False(The.guiControl.loadingScreen.activeSelf);
+
+		game.Run("wait 1");
+		Assert.Contains("KetchappPromotionController > OnGDPRResult: True", log);
+		Assert.True(HeyzapAds.gdprConsent);
+		Assert.Single(log, "Heyzap: started");
+		Assert.True(The.guiControl.loadingScreen.activeSelf);
 	}
 
 	[Fact]

@@ -397,7 +397,8 @@ public partial class GuiControl : MonoBehaviour
 	private void Start ()
 	{
 		Instance = this;
-		if (!Var.adsInit)
+		// In a consent country the ads start with the player's answer, in OnGDPRResult.
+		if (!Var.adsInit && !KetchappPromo.IsInGDPRCountry())
 		{
 			StartAds();
 			Var.adsInit = true;
