@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class SaveTests : GameTest
@@ -25,6 +27,23 @@ public class SaveTests : GameTest
 		Assert.True(Var.tutorialCompleted);
 		Assert.Equal("Speedboat", Var.selectedShipName);
 		Assert.Equal(new[] { "Jetski4", "Speedboat" }, Var.boughtShips);
+	}
+
+	[Fact]
+	public void ACorruptSaveStartsAFreshGameThatSavesAgain()
+	{
+		Directory.CreateDirectory(saveFolder);
+		File.WriteAllText(Var.savePath, "not a save");
+		Driver game = Launch();
+		game.Run("wait 3");
+
+		Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+		Assert.Equal(GameState.MainMenu, The.gameLogic.gameState);
+		Var.totalScore = 70;
+		Var.SaveData();
+		ResetStatics();
+		Var.LoadData();
+		Assert.Equal(70, Var.totalScore);
 	}
 
 	[Fact]

@@ -330,9 +330,18 @@ public class Var
         {
             BinaryFormatter bin = new BinaryFormatter();
             FileStream file = File.Open(savePath, FileMode.Open);
-            // A corrupt file throws here without the catch used in LoadMissionData, and the stream
-            // is not closed on that path.
-            SaveData saveData = (SaveData)bin.Deserialize(file);
+            SaveData saveData;
+            try
+            {
+                saveData = (SaveData)bin.Deserialize(file);
+            }
+            catch
+            {
+                // As in LoadMissionData, a corrupt file or one from another version is not read:
+                // the values in memory stay, and the next save replaces the file.
+                file.Close();
+                return;
+            }
             saveData.ApplyData();
             file.Close();
         }
@@ -467,7 +476,20 @@ public class Var
         {
             BinaryFormatter bin = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + shopSaveString, FileMode.Open);
-            ShopData shopData = (ShopData)bin.Deserialize(file);
+            ShopData shopData;
+            try
+            {
+                shopData = (ShopData)bin.Deserialize(file);
+            }
+            catch
+            {
+                // A damaged file reads as no file: only the default ship is owned.
+                file.Close();
+                boughtShips = new List<string>();
+                boughtShips.Add(defaultAndroidShip);
+                selectedShipName = defaultAndroidShip;
+                return;
+            }
             file.Close();
 
             // The selected ship is left as it is when the file exists.
