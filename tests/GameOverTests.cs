@@ -195,6 +195,21 @@ public class GameOverRuleTests : GameTest
 	}
 
 	[Fact]
+	public void CollectingWhileThePromotionPausesTheGameStillStartsTheNextRun()
+	{
+		Driver game = LaunchToMenu();
+		The.guiControl.GameOver(GameOverType.LoseRace);
+		game.Run("wait 1");
+		Object.FindObjectsOfType<KetchappPromotionController>()[0].OnPromotionLoadResult(new Ketchapp.KetchappPromo.OnPromotionResultArgs { PromotionResult = Ketchapp.KetchappPromo.OnPromotionResultArgs.PromotionResultEnum.Closed });
+		Assert.Equal(0, Time.timeScale);
+
+		Assert.True(game.Tap("GameOverPointsButton"));
+		game.Run("wait 4");
+
+		Assert.Equal(GameState.MainMenu, The.gameLogic.gameState);
+	}
+
+	[Fact]
 	public void TheDuckyIsOfferedAfterSinkingAgainAndAgain()
 	{
 		Driver game = LaunchToMenu();

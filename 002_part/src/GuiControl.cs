@@ -988,7 +988,7 @@ public partial class GuiControl : MonoBehaviour
             double val = Var.totalScore;
             while (t < 1)
             {
-                t += Time.deltaTime / 0.5f;
+                t += Time.unscaledDeltaTime / 0.5f;
                 // Counts the label up from the total before this run to the new total over 0.5 s.
                 // The values go through float, so very large totals lose precision while
                 // animating.

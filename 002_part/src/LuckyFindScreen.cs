@@ -161,7 +161,7 @@ public class LuckyFindScreen : MenuScreen
 		double toDisplay = current;
 		while (time < 1) {
 			// The counter rolls over 0.5 seconds.
-			time += Time.deltaTime / 0.5f;
+			time += Time.unscaledDeltaTime / 0.5f;
 			toDisplay = System.Math.Round(Mathf.Lerp((float)current, (float)(toAdd + current), time));
 			currencyText.text = toDisplay.GetNumberWithSuffix(2, false, Var.suffixSize);
 			yield return null;

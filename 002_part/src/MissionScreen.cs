@@ -260,7 +260,7 @@ public class MissionScreen : MenuScreen
 		double val = Var.totalScore;
 		while (t < 1f)
 		{
-			t += Time.deltaTime / 0.5f;
+			t += Time.unscaledDeltaTime / 0.5f;
 			// Counts the display up from the balance before the gain to the current balance over
 			// 0.5 seconds.
 			val = System.Math.Round(Mathf.Lerp(Var.secondCurrency - pointsGained, Var.secondCurrency, t));
