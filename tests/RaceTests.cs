@@ -40,6 +40,18 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void ABoatWithoutAMidAirSoundSourceStillRaces()
+	{
+		Driver game = LaunchToMenu();
+		The.playerControl.midAirSource.source = null;
+		game.Run("hold");
+		game.Run("wait 2");
+
+		Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+		Assert.True(The.playerControl.distance > 0);
+	}
+
+	[Fact]
 	public void RacesPastTheFirstCycleOfLevelsRunToTheirFinish()
 	{
 		for (int level = 3; level <= 5; level++)

@@ -126,8 +126,7 @@ public class PlayerControl : Pawn
             midAirVolume = 0.1f + Mathf.Clamp((Mathf.Abs(rb.velocity.y)) * 0.01f, 0f, 0.4f);
         }
 
-        // This reads midAirSource.source without the null guard used just above.
-        if(midAirSource.source.enabled)
+        if(midAirSource.source != null && midAirSource.source.enabled)
             midAirSource.volume = midAirVolume * Time.timeScale;
 
         switch (The.gameLogic.gameState)
