@@ -546,6 +546,7 @@ public static class GameScene
 		shop.powerIcons = icons.ToArray();
 		Fill(shop);
 		shop.skinTemplate.gameObject.AddComponent<CanvasGroup>();
+		shop.skinTemplate.buyEffect.gameObject.SetActive(false);
 
 		store.regularOffers = new[] { Offer("gems.small", 0, 100), Offer("gems.medium", 0, 350), Offer("gems.large", 2000, 1200) };
 		store.removeAdsOffer = Offer(Purchaser.androidConsumable, 0, 50);

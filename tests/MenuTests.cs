@@ -80,6 +80,22 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AfterTheShopIsReopenedBuyingTheSameBoatUnlocksItsTile()
+	{
+		Var.secondCurrency = 200;
+		Driver game = ShopAt("Speedboat");
+		game.Run("key Escape");
+		game.Tap("ShopButton");
+		game.Run("wait 0.5");
+		Assert.Equal("Speedboat", The.shopMenu.currentSkin.name);
+
+		Assert.True(game.Tap("BuyButton"));
+
+		UIShipSkin tile = The.shopMenu.scrollRect.closestElement.gameObject.GetComponent<UIShipSkin>();
+		Assert.True(tile.buyEffect.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ABoatForMoneyEndsInThePurchaseError()
 	{
 		Driver game = ShopAt("Duck");

@@ -145,11 +145,11 @@ public class ShopMenu : MenuScreen {
     {
 
         // Each frame, the element nearest the scroll centre becomes the current skin. Ship info is
-        // rebuilt only when its name changes.
+        // rebuilt only when that element changes.
         if (scrollRect.closestElement != null && scrollRect.closestElement.gameObject)
         {
             UIShipSkin skin = scrollRect.closestElement.gameObject.GetComponent<UIShipSkin>();
-            if (!currentSkin || skin.skin.name != currentSkin.name)
+            if (!currentSkin || skin != currentUISkin)
             {
                 currentUISkin = skin;
                 currentSkin = skin.skin;
