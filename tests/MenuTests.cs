@@ -144,6 +144,7 @@ public class MenuTests : GameTest
 		Assert.True(game.Tap("freeButton"));
 		game.Run("wait 0.5");
 		Assert.Equal(Var.gemsForTime, Var.secondCurrency);
+		Assert.False(game.Tap("freeButton"));
 		Assert.True(game.Tap("watchAdButton"));
 		game.Run("wait 0.5");
 		Assert.Equal(Var.gemsForTime + Var.gemsForAd, Var.secondCurrency);

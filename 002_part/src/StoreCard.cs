@@ -191,7 +191,7 @@ public partial class StoreCard : MonoBehaviour {
             {                
 				timerHolder.SetActive(true);
                 
-                freeButton.interactable = true;
+                freeButton.interactable = false;
 				invisibleBuyButton.interactable = false;
 
 				if (timerCoroutine == null)
