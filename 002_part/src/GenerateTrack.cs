@@ -468,12 +468,12 @@ public class GenerateTrack : MonoBehaviour
 				{
 					coinShapeSpawned = true;
 					CoinSpawner coinSpawner = null;
-					// Loops until a shape differs from the last one by name; with a single shape,
-					// or all shapes sharing that name, it never ends.
+					// Loops until a shape differs from the last one by name, when any shape does.
+					bool otherShape = Array.Exists(this.coinShapes, shape => shape.name != this.previousCoinShapeName);
 					while (coinSpawner == null)
 					{
 						coinSpawner = this.coinShapes[UnityEngine.Random.Range(0, this.coinShapes.Length)];
-						if (this.previousCoinShapeName == coinSpawner.name)
+						if (otherShape && this.previousCoinShapeName == coinSpawner.name)
 						{
 							coinSpawner = null;
 						}
