@@ -136,7 +136,7 @@ public class OfflineBonus : MonoBehaviour
         while (t < 1f)    
         {
             t += Time.unscaledDeltaTime / 0.925f;
-            Var.totalScore = (int)Mathf.Lerp((float)origScore, (float)goalPoints, t);
+            Var.totalScore = origScore + (int)Mathf.Lerp(0f, (float)(goalPoints - origScore), t);
             pointsGained.text = Rennotra.Math.Math.GetNumberWithSuffix((int)Mathf.Lerp(pointsToGain, 0, t), 1, false, Var.suffixSize, false);
             The.guiControl.Refresh();
             yield return null;
@@ -146,9 +146,9 @@ public class OfflineBonus : MonoBehaviour
     
     public void AddDoublePoints()
     {
-        // Clearing the flag lets ClosePopup run again after the popup was closed once, with the
-        // amount now doubled.
-        used = false;
+        // Once the popup was closed and paid, the doubled amount is not paid again.
+        if (used)
+            return;
         pointsToGain += (int)pointsToGain;
         ClosePopup();
     }
