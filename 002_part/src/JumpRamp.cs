@@ -28,7 +28,7 @@ public class JumpRamp : MonoBehaviour
 
 	void Update() {
 		// Ramps are kept behind the camera until the tutorial is done.
-		if (endPoint.position.z < The.gameCamera.transform.position.z && Var.tutorialCompleted) {
+		if (endPoint && endPoint.position.z < The.gameCamera.transform.position.z && Var.tutorialCompleted) {
 			Destroy(gameObject);
 		}
 		else {
@@ -36,6 +36,10 @@ public class JumpRamp : MonoBehaviour
 				// Half the ramp width, used as the lateral reach of the ramp zone.
 				float radius = width * transform.lossyScale.y * 0.5f;
 				foreach (Pawn pawn in pawnsUsed) {
+					// A pawn destroyed since it used the ramp is passed over.
+					if (!pawn) {
+						continue;
+					}
 					Vector3 pos = pawn.transform.position;
 					// A pawn that has used the ramp and stalls on its surface below 5 units/s is
 					// nudged up the slope so it cannot get stuck.
@@ -62,6 +66,15 @@ public class JumpRamp : MonoBehaviour
 				// Renderer.material makes a per-renderer material instance, so each ramp's color
 				// stays separate.
 				arrow.material.SetColor("_ColorMult", arrowColor);
+			}
+		}
+	}
+
+	void OnDestroy() {
+		// The arrows' own material instances go with the ramp.
+		foreach (MeshRenderer arrow in arrows) {
+			if (arrow) {
+				Destroy(arrow.material);
 			}
 		}
 	}

@@ -28,11 +28,9 @@ public class UI3DModel : MonoBehaviour
             {
                 if (rend != null)
                 {
-                    // A new material is created for each renderer on every frame, edit mode
-                    // included, and replaces the shared one.
-                    var m = new Material(rend.sharedMaterial);
+                    // Each renderer gets its own material once, on the first read, and keeps it.
+                    var m = rend.material;
                     m.SetFloat("_Visibility", vis);
-                    rend.sharedMaterial = m;
                 }
             }
         }
