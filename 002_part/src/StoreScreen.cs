@@ -81,7 +81,6 @@ public class StoreScreen : MenuScreen
     public override void Open()
     {
         base.Open();
-        RandomizeDailyOffers();
         Refresh(true);
     }
 
@@ -105,6 +104,10 @@ public class StoreScreen : MenuScreen
         }
         pageIcons.Clear();
 
+        if (refreshRandoms)
+        {
+            RandomizeDailyOffers();
+        }
         if (dailyOffer != null && dailyOffer.IsAvailable())
         {
             dailyOffersSection.gameObject.SetActive(true);

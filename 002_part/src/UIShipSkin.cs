@@ -146,7 +146,7 @@ public class UIShipSkin : MonoBehaviour
         {
             specialBg.SetActive(true);
         }
-        else if (Var.boughtShips.Contains(name) )
+        else if (Var.boughtShips.Contains(skin.name) )
         {
             normalBg.SetActive(true);
         }
