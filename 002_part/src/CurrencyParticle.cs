@@ -69,7 +69,7 @@ public class CurrencyParticle : MonoBehaviour
 			// it stays on the parent's plane.
 			float num = base.transform.localPosition.z * 0.003f;
 			this.shadowImage.transform.position = new Vector3(base.transform.position.x + num * 0.3f, base.transform.position.y + num, base.transform.parent.position.z);
-			this.shadowImage.color = new Color(0f, 0f, 0f, (0.5f - Mathf.Abs(base.transform.localPosition.z) * 0.001f * this.image.color.a) * 0.2f);
+			this.shadowImage.color = new Color(0f, 0f, 0f, (0.5f - Mathf.Abs(base.transform.localPosition.z) * 0.001f) * this.image.color.a * 0.2f);
 		}
 	}
 

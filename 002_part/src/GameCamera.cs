@@ -59,6 +59,8 @@ public class GameCamera : MonoBehaviour
 
 	private Coroutine zoomFovCoroutine;
 
+	private Coroutine boostParticleCoroutine;
+
 	private float defaultFov;
 
 	private void Awake()
@@ -113,9 +115,12 @@ public class GameCamera : MonoBehaviour
 			this.SpeedUpEffect(20f);
 			break;
 		}
-		// Each boost hides its particles after 1 s; an older running sequence can hide a newer
-		// boost early.
-		base.StartCoroutine(this.BoostParticleSequence());
+		// Each boost hides its particles after 1 s; a newer boost stops the older sequence.
+		if (this.boostParticleCoroutine != null)
+		{
+			base.StopCoroutine(this.boostParticleCoroutine);
+		}
+		this.boostParticleCoroutine = base.StartCoroutine(this.BoostParticleSequence());
 	}
 
 	private IEnumerator BoostParticleSequence()

@@ -1517,7 +1517,7 @@ public partial class GuiControl : MonoBehaviour
 						LeanTween.value(gameObject, delegate (float val)
 						{
 							perfectText.GetComponent<CanvasGroup>().alpha = val;
-						}, followPopup.alpha, 0, 0.2f).setEaseInQuad();
+						}, perfectText.GetComponent<CanvasGroup>().alpha, 0, 0.2f).setEaseInQuad();
 					}).id;
 				}
 				break;
@@ -1538,7 +1538,7 @@ public partial class GuiControl : MonoBehaviour
 					LeanTween.value(gameObject, delegate (float val)
 					{
 						perfectText.GetComponent<CanvasGroup>().alpha = val;
-					}, followPopup.alpha, 0, 0.2f).setEaseInQuad();
+					}, perfectText.GetComponent<CanvasGroup>().alpha, 0, 0.2f).setEaseInQuad();
 				}).id;
 				break;
 

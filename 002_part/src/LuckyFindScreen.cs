@@ -60,8 +60,8 @@ public class LuckyFindScreen : MenuScreen
 			if (Var.secondCurrencyRecievedDaily + Var.minSecondReward < Var.maxDailySecondCurrency && Random.value > 0.5f) {
 				rewardType = RewardType.secondCurrency;
 				// Rounded to tens and capped at the cap's remaining room; e.g. room 30 and a roll
-				// of 47 give min(30, 5)*10 = 50.
-				reward = (int)Mathf.Min(Var.maxDailySecondCurrency - Var.secondCurrencyRecievedDaily, Mathf.Round(Random.Range(Var.minSecondReward, Var.maxSecondReward)) / 10) * 10;
+				// of 47 give min(30, 50) = 30.
+				reward = (int)Mathf.Min(Var.maxDailySecondCurrency - Var.secondCurrencyRecievedDaily, Mathf.Round(Random.Range(Var.minSecondReward, Var.maxSecondReward) / 10) * 10);
 				Analytics.CustomEvent("doubleUp_shown", new System.Collections.Generic.Dictionary<string, object> {
 				{ "currency", "gems" }
 				});

@@ -16,7 +16,7 @@ public class RacingControl : MonoBehaviour
 
     private void Start()
     {
-        The.playerControl.SetPosition(1 + racerCount);
+        The.playerControl.SetPosition(1 + (Var.tutorialCompleted ? racerCount : 0));
 
         if (!Var.tutorialCompleted)
         {
