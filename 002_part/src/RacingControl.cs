@@ -16,12 +16,12 @@ public class RacingControl : MonoBehaviour
 
     private void Start()
     {
-        The.playerControl.SetPosition(1 + (Var.tutorialCompleted ? racerCount : 0));
-
         if (!Var.tutorialCompleted)
         {
             racerCount = 0;
         }
+
+        The.playerControl.SetPosition(1 + racerCount);
     }
 
     public void GenerateRacer(Vector3 position)
