@@ -64,7 +64,6 @@ public class CoinItem : Item
 			yield return null;
 		}
 		this.Collect();
-		yield break;
 	}
 
 	private void OnDestroy()

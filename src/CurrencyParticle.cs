@@ -48,8 +48,8 @@ public class CurrencyParticle : MonoBehaviour
 		{
 			// Gravity pulls down at 10 per second squared and drift pushes left at 3, while the
 			// line below damps speed by 5 times its value per second.
-			this.velocity.y = this.velocity.y - 10f * Time.deltaTime;
-			this.velocity.x = this.velocity.x - 3f * Time.deltaTime;
+			this.velocity.y -= 10f * Time.deltaTime;
+			this.velocity.x -= 3f * Time.deltaTime;
 			this.velocity -= this.velocity * Time.deltaTime * 5f;
 			this.position += this.velocity * Time.deltaTime;
 		}
@@ -67,8 +67,8 @@ public class CurrencyParticle : MonoBehaviour
 		{
 			// The shadow offset grows with depth, e.g. z 100 shifts it 0.09 right and 0.3 up, and
 			// it stays on the parent's plane.
-			float num = base.transform.localPosition.z * 0.003f;
-			this.shadowImage.transform.position = new Vector3(base.transform.position.x + num * 0.3f, base.transform.position.y + num, base.transform.parent.position.z);
+			float shadowOffset = base.transform.localPosition.z * 0.003f;
+			this.shadowImage.transform.position = new Vector3(base.transform.position.x + shadowOffset * 0.3f, base.transform.position.y + shadowOffset, base.transform.parent.position.z);
 			this.shadowImage.color = new Color(0f, 0f, 0f, (0.5f - Mathf.Abs(base.transform.localPosition.z) * 0.001f) * this.image.color.a * 0.2f);
 		}
 	}
@@ -107,7 +107,6 @@ public class CurrencyParticle : MonoBehaviour
 			yield return null;
 		}
 		this.Kill();
-		yield break;
 	}
 
 	/// <summary>

@@ -69,9 +69,9 @@ public class GameCamera : MonoBehaviour
 		this.lockPoints = new List<float>();
 		// 0.5625 is the 9:16 aspect. Wider screens move the camera down and forward, e.g. 3:4
 		// (0.75) moves y by -0.33 and z by +0.66.
-		float num = 0.5625f;
-		float num2 = (float)Screen.width / (float)Screen.height;
-		Vector3 translation = base.transform.TransformDirection(new Vector3(0f, (num - num2) * 1.75f, (num2 - num) * 3.5f));
+		float referenceAspect = 0.5625f;
+		float aspect = (float)Screen.width / Screen.height;
+		Vector3 translation = base.transform.TransformDirection(new Vector3(0f, (referenceAspect - aspect) * 1.75f, (aspect - referenceAspect) * 3.5f));
 		base.transform.position += translation;
 		// All boost effects start hidden.
 		this.EnableBoostEffect(0);
@@ -127,7 +127,6 @@ public class GameCamera : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1f);
 		this.EnableBoostEffect(0);
-		yield break;
 	}
 
 	private void EnableBoostEffect(int level)
@@ -208,8 +207,7 @@ public class GameCamera : MonoBehaviour
 	{
 		this.targetDistance = 10f;
 		this.targetRotation = Quaternion.Euler(22f, -6f, -2f);
-		GameOverType gameOverType = The.gameLogic.gameOverType;
-		switch (gameOverType)
+		switch (The.gameLogic.gameOverType)
 		{
 		case GameOverType.None:
 			break;
@@ -287,7 +285,6 @@ public class GameCamera : MonoBehaviour
 			this.cam.fieldOfView = Mathf.Lerp(origFov, this.defaultFov, evalT);
 			yield return null;
 		}
-		yield break;
 	}
 
 	private void OnPreCull()

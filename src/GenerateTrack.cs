@@ -14,10 +14,10 @@ public class GenerateTrack : MonoBehaviour
 	[HideInInspector]
 	public bool transitionMade = true;
 
-	[ReorderableAttribute]
+	[Reorderable]
 	public levelData[] normalLevels;
 
-	[ReorderableAttribute]
+	[Reorderable]
 	public levelData[] bonusLevels;
 
 	private int levelLength = 75;
@@ -110,7 +110,7 @@ public class GenerateTrack : MonoBehaviour
 		The.gameCamera.LevelUpEffects();
 		Var.levelDistanceStart = The.playerControl.transform.position.z;
 		// The level ends levelLength tiles past the player's current distance.
-		Var.levelCompleteDistance = The.playerControl.distance + (float)this.levelLength * Var.tileLength;
+		Var.levelCompleteDistance = The.playerControl.distance + this.levelLength * Var.tileLength;
 		Color gradientBotColor = this.currentlevel.GradientBotColor;
 		Color gradientTopColor = this.currentlevel.GradientTopColor;
 		LeanTween.value(base.gameObject, delegate(Color col)
@@ -152,10 +152,10 @@ public class GenerateTrack : MonoBehaviour
 		this.currentLevelId %= this.normalLevels.Length + 1;
 		// Counts completed full cycles; e.g. startingLevel 11 with 4 normal levels gives 2, which
 		// picks the bonus level and unlocks bonusPieces1 and bonusPieces2.
-		int num = Var.startingLevel / (this.normalLevels.Length + 1);
+		int completedCycles = Var.startingLevel / (this.normalLevels.Length + 1);
 		if (this.currentLevelId == this.normalLevels.Length)
 		{
-			this.currentlevel = this.bonusLevels[num % this.bonusLevels.Length];
+			this.currentlevel = this.bonusLevels[completedCycles % this.bonusLevels.Length];
 		}
 		else
 		{
@@ -163,27 +163,27 @@ public class GenerateTrack : MonoBehaviour
 		}
 		// allTrackPieces is only ever added to here, so calling this twice would double the pool.
 		this.allTrackPieces.AddRange(this.currentlevel.levelTrackPieces);
-		if (num >= 1)
+		if (completedCycles >= 1)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces1);
 		}
-		if (num >= 2)
+		if (completedCycles >= 2)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces2);
 		}
-		if (num >= 3)
+		if (completedCycles >= 3)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces3);
 		}
-		if (num >= 4)
+		if (completedCycles >= 4)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces4);
 		}
-		if (num >= 5)
+		if (completedCycles >= 5)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces5);
 		}
-		if (num >= 6)
+		if (completedCycles >= 6)
 		{
 			this.allTrackPieces.AddRange(this.bonusPieces6);
 		}
@@ -203,10 +203,10 @@ public class GenerateTrack : MonoBehaviour
 			this.levelLength = 32;
 		}
 		// The 10 units are taken off so completion triggers just before the last tile.
-		Var.levelCompleteDistance = (float)this.levelLength * Var.tileLength - 10f;
+		Var.levelCompleteDistance = this.levelLength * Var.tileLength - 10f;
 		// Racers stop spawning lastSpawnFormFinish plus timesUpgradedInLevel pieces before the
 		// finish.
-		this.enemySpwanDistance = (float)(this.levelLength - (The.racingControl.lastSpawnFormFinish + Var.timesUpgradedInLevel)) * Var.tileLength;
+		this.enemySpwanDistance = (this.levelLength - (The.racingControl.lastSpawnFormFinish + Var.timesUpgradedInLevel)) * Var.tileLength;
 		Var.levelDistanceStart = 0f;
 		Shader.SetGlobalColor("_WaterColor", this.currentlevel.waterColor);
 		Shader.SetGlobalColor("_FoamColor", this.currentlevel.foamColor);
@@ -218,13 +218,13 @@ public class GenerateTrack : MonoBehaviour
 			waterDock.transform.position = new Vector3(position.x - 1f, 0f, position.z + 0.5f);
 		}
 		The.racingControl.racersSpawned = 0;
-		int num = 1;
-		// Three starting racers alternate left and right of centre via num flipping sign.
+		int side = 1;
+		// Three starting racers alternate left and right of centre via side flipping sign.
 		for (int i = 0; i < 3; i++)
 		{
 			this.GeneratePiece(this.flatPiece, false);
-			The.racingControl.GenerateRacer(this.endPoint / 2.5f + new Vector3((float)(-(float)Var.trackWidth) * (float)num / 4f, 3f, UnityEngine.Random.Range(-3f, -0.5f)));
-			num *= -1;
+			The.racingControl.GenerateRacer(this.endPoint / 2.5f + new Vector3(-Var.trackWidth * side / 4f, 3f, UnityEngine.Random.Range(-3f, -0.5f)));
+			side *= -1;
 		}
 		if (!Var.tutorialCompleted)
 		{
@@ -265,7 +265,7 @@ public class GenerateTrack : MonoBehaviour
 		{
 			this.GeneratePiece(this.simpleJump, true);
 		}
-		The.racingControl.GenerateRacer(this.endPoint / 2f + new Vector3((float)(-(float)Var.trackWidth) * (float)num / 4f, 3f, UnityEngine.Random.Range(-3f, -0.5f)));
+		The.racingControl.GenerateRacer(this.endPoint / 2f + new Vector3(-Var.trackWidth * side / 4f, 3f, UnityEngine.Random.Range(-3f, -0.5f)));
 		// Start after simpleJump with its own flat buffer so no obstacle follows it directly.
 		this.buffersNeeded = this.simpleJump.buffersNeeded;
 		this.GenerateEnv(null);
@@ -293,18 +293,18 @@ public class GenerateTrack : MonoBehaviour
 
 	private void BatchTrackPieces()
 	{
-		List<GameObject> list = new List<GameObject>();
-		MeshRenderer[] componentsInChildren = this.trackParent.GetComponentsInChildren<MeshRenderer>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		List<GameObject> staticObjects = new List<GameObject>();
+		MeshRenderer[] renderers = this.trackParent.GetComponentsInChildren<MeshRenderer>(true);
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			if (componentsInChildren[i].gameObject.isStatic)
+			if (renderers[i].gameObject.isStatic)
 			{
-				list.Add(componentsInChildren[i].gameObject);
+				staticObjects.Add(renderers[i].gameObject);
 			}
 		}
 		// Combining re-runs over every static renderer under trackParent, so cost grows with the
 		// track.
-		StaticBatchingUtility.Combine(list.ToArray(), this.trackParent.gameObject);
+		StaticBatchingUtility.Combine(staticObjects.ToArray(), this.trackParent.gameObject);
 	}
 
 	public TrackScript GeneratePiece(TrackScript piece = null, bool canHaveRacer = true)
@@ -338,9 +338,9 @@ public class GenerateTrack : MonoBehaviour
 			// Racers are spread evenly over enemySpwanDistance: the next one spawns once the track
 			// end passes racersSpawned/racerCount of that distance. A racerCount of zero makes the
 			// threshold infinite or NaN, so no racer spawns here.
-			if ((float)this.endPoint.z > this.enemySpwanDistance / (float)The.racingControl.racerCount * (float)The.racingControl.racersSpawned && canHaveRacer)
+			if (this.endPoint.z > this.enemySpwanDistance / The.racingControl.racerCount * The.racingControl.racersSpawned && canHaveRacer)
 			{
-				The.racingControl.GenerateRacer(new Vector3(0f, 0f, The.playerControl.transform.position.z + 150f) + new Vector3(UnityEngine.Random.Range((float)(-(float)Var.trackWidth) / 3f, (float)Var.trackWidth / 3f), 3f, UnityEngine.Random.Range(-3f, -0.5f)));
+				The.racingControl.GenerateRacer(new Vector3(0f, 0f, The.playerControl.transform.position.z + 150f) + new Vector3(UnityEngine.Random.Range(-Var.trackWidth / 3f, Var.trackWidth / 3f), 3f, UnityEngine.Random.Range(-3f, -0.5f)));
 			}
 		}
 		return trackScript;
@@ -433,7 +433,7 @@ public class GenerateTrack : MonoBehaviour
 		Vector3 prevCoinPos = coinPos;
 		bool arcAfterShape = Rennotra.Math.Rand.Bool(0.5f);
 		int coinCount = 0;
-		float halfWidth = (float)Var.trackWidth * 0.5f;
+		float halfWidth = Var.trackWidth * 0.5f;
 		bool coinShapeSpawned = false;
 		// First pass only finds the peak height; position and velocity are then reset for the real
 		// pass.
@@ -504,7 +504,6 @@ public class GenerateTrack : MonoBehaviour
 			}
 			yield return null;
 		}
-		yield break;
 	}
 
 	private void GenerateCloud()
@@ -525,27 +524,27 @@ public class GenerateTrack : MonoBehaviour
 			{
 				return;
 			}
-			float d = UnityEngine.Random.Range(0.8f, 1.2f);
-			float num = 1f;
+			float scale = UnityEngine.Random.Range(0.8f, 1.2f);
+			float side = 1f;
 			if (UnityEngine.Random.value > 0.5f)
 			{
-				num = -1f;
+				side = -1f;
 			}
-			Cloud cloud2 = UnityEngine.Object.Instantiate<Cloud>(cloud, new Vector3((float)UnityEngine.Random.Range(20, 40) * num, (float)UnityEngine.Random.Range(40, 60), this.cloudTrigger), Quaternion.identity);
-			cloud2.transform.SetParent(this.cloudParent);
+			Cloud spawnedCloud = UnityEngine.Object.Instantiate<Cloud>(cloud, new Vector3(UnityEngine.Random.Range(20, 40) * side, UnityEngine.Random.Range(40, 60), this.cloudTrigger), Quaternion.identity);
+			spawnedCloud.transform.SetParent(this.cloudParent);
 			// A negative x scale mirrors clouds placed on the left side.
-			cloud2.transform.localScale = new Vector3(num, 1f, 1f) * d;
-			this.cloudTrigger += (float)UnityEngine.Random.Range(40, 70);
+			spawnedCloud.transform.localScale = new Vector3(side, 1f, 1f) * scale;
+			this.cloudTrigger += UnityEngine.Random.Range(40, 70);
 		}
 	}
 
 	public Vector3 GetHorizonAppearPosition(Vector3 globalPos, float offset = -300f, float nearDistance = 100f, float farDistance = 2000f)
 	{
-		float num = Mathf.Abs(globalPos.z - The.gameCamera.transform.position.z);
+		float distance = Mathf.Abs(globalPos.z - The.gameCamera.transform.position.z);
 		// Maps distance 100 to 2000 onto 0 to 1; the curve then sets how far below, up to 300
 		// units, a far object sits.
-		float t = Mathf.InverseLerp(nearDistance, farDistance, num);
-		float num2 = Mathf.Lerp(0f, offset, this.objectAppearCurve.Evaluate(t));
-		return new Vector3(0f, num2, 0f);
+		float t = Mathf.InverseLerp(nearDistance, farDistance, distance);
+		float height = Mathf.Lerp(0f, offset, this.objectAppearCurve.Evaluate(t));
+		return new Vector3(0f, height, 0f);
 	}
 }
