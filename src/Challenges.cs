@@ -33,13 +33,13 @@ public class Challenges : MonoBehaviour
 		{
 			return;
 		}
-		foreach (ShipSkin current in The.gameLogic.shipSkins)
+		foreach (ShipSkin skin in The.gameLogic.shipSkins)
 		{
-			if (!Var.boughtShips.Contains(current.name) && current.challengeType == ChallengeType.PlayDaysInARow && Var.daysInARow >= current.challengeValue)
+			if (!Var.boughtShips.Contains(skin.name) && skin.challengeType == ChallengeType.PlayDaysInARow && Var.daysInARow >= skin.challengeValue)
 			{
-				The.guiControl.shopMenu.UnlockSkin(current);
+				The.guiControl.shopMenu.UnlockSkin(skin);
 				The.guiControl.mainScreen.shopExclamationMark.SetActive(true);
-				this.unlockedShips.Add(current);
+				this.unlockedShips.Add(skin);
 			}
 		}
 		// The unlock popup shows if the list holds any ship, including ones added by earlier
@@ -57,7 +57,7 @@ public class Challenges : MonoBehaviour
 		{
 			return;
 		}
-		foreach (ShipSkin current in The.gameLogic.shipSkins)
+		foreach (ShipSkin skin in The.gameLogic.shipSkins)
 		{
 		}
 	}
@@ -68,82 +68,76 @@ public class Challenges : MonoBehaviour
 	/// </summary>
 	public static string GetDescription(ChallengeType type, double val)
 	{
-		string text = "Free";
+		string description = "Free";
 		switch (type)
 		{
 		case ChallengeType.TotalFlips:
-			text = "Do " + val + " flips";
+			description = "Do " + val + " flips";
 			break;
 		case ChallengeType.CoinsTotal:
-			text = "Earn " + val + " coins";
+			description = "Earn " + val + " coins";
 			break;
 		case ChallengeType.Instagram:
-			text = "Follow us on Instagram to unlock this ship!";
+			description = "Follow us on Instagram to unlock this ship!";
 			break;
 		case ChallengeType.Facebook:
-			text = "Like us on Facebook to unlock this ship!";
+			description = "Like us on Facebook to unlock this ship!";
 			break;
 		case ChallengeType.Twitter:
-			text = "Follow us on Twitter to unlock this ship!";
+			description = "Follow us on Twitter to unlock this ship!";
 			break;
 		case ChallengeType.None:
-			text = string.Empty;
+			description = string.Empty;
 			break;
 		case ChallengeType.BumpOpponents:
-			text = "Bump into " + val + " opponents";
+			description = "Bump into " + val + " opponents";
 			break;
 		case ChallengeType.CoinsFromFlips:
-			text = "Get " + val + " coins from flips";
+			description = "Get " + val + " coins from flips";
 			break;
 		case ChallengeType.CoinsOnTrack:
-			text = "Collect " + val + " coins on the track";
+			description = "Collect " + val + " coins on the track";
 			break;
 		case ChallengeType.CollectXLuckyFinds:
-			text = "Collect " + val + " Lucky Finds";
+			description = "Collect " + val + " Lucky Finds";
 			break;
 		case ChallengeType.DoubleFlips:
-			text = "Do " + val + " double flips";
+			description = "Do " + val + " double flips";
 			break;
 		case ChallengeType.Jumps:
-			text = "Do " + val + " jumps";
+			description = "Do " + val + " jumps";
 			break;
 		case ChallengeType.OvertakeOpponents:
-			text = "Pass " + val + " opponents";
+			description = "Pass " + val + " opponents";
 			break;
 		case ChallengeType.RampJumps:
-			text = "Do " + val + " jumps on ramps";
+			description = "Do " + val + " jumps on ramps";
 			break;
 		case ChallengeType.TripleFlips:
-			text = "Do " + val + " triple flips";
+			description = "Do " + val + " triple flips";
 			break;
 		case ChallengeType.WaveJumps:
-			text = "Do " + val + " jumps on waves";
+			description = "Do " + val + " jumps on waves";
 			break;
 		// Shows both the goal and the live streak, e.g. val 3 and a streak of 2 gives "Play the
 		// game 3 days in a row.\nCurrent: 2".
 		case ChallengeType.PlayDaysInARow:
-			text = string.Concat(new object[]
-			{
-				"Play the game ",
-				val,
-				" days in a row.\nCurrent: ",
-				Var.daysInARow
-			});
+			description = "Play the game " + val + " days in a row.\nCurrent: " + Var.daysInARow;
 			break;
 		case ChallengeType.GetCrownsXTimes:
-			text = "Get the crown " + val + " times";
+			description = "Get the crown " + val + " times";
 			break;
 		case ChallengeType.ReachFinishXTimes:
-			text = "Reach finish line " + val + " times";
+			description = "Reach finish line " + val + " times";
 			break;
 		case ChallengeType.CrashOutXTimes:
-			text = "Crash out " + val + " times";
+			description = "Crash out " + val + " times";
 			break;
 		case ChallengeType.Wins:
-			text = "Win " + val + " races";
+			description = "Win " + val + " races";
 			break;
 		}
-		return text;
+		return description;
 	}
 
 	/// <summary>
@@ -154,37 +148,37 @@ public class Challenges : MonoBehaviour
 		switch (type)
 		{
 		case ChallengeType.BumpOpponents:
-			return (double)Var.timesBumpedOppenent;
+			return Var.timesBumpedOppenent;
 		case ChallengeType.CoinsFromFlips:
-			return (double)Var.coinsFromFlips;
+			return Var.coinsFromFlips;
 		case ChallengeType.CoinsOnTrack:
-			return (double)Var.coinsCollectedOnTrack;
+			return Var.coinsCollectedOnTrack;
 		case ChallengeType.CoinsTotal:
-			return (double)Var.coinsEarned;
+			return Var.coinsEarned;
 		case ChallengeType.CollectXLuckyFinds:
-			return (double)Var.luckyFindCount;
+			return Var.luckyFindCount;
 		case ChallengeType.CrashOutXTimes:
-			return (double)Var.timesCrashed;
+			return Var.timesCrashed;
 		case ChallengeType.DoubleFlips:
-			return (double)Var.doubleFlips;
+			return Var.doubleFlips;
 		case ChallengeType.GetCrownsXTimes:
-			return (double)Var.crownRecievedTimes;
+			return Var.crownRecievedTimes;
 		case ChallengeType.Jumps:
-			return (double)Var.jumps;
+			return Var.jumps;
 		case ChallengeType.OvertakeOpponents:
-			return (double)Var.overtakes;
+			return Var.overtakes;
 		case ChallengeType.RampJumps:
-			return (double)Var.rampJumps;
+			return Var.rampJumps;
 		case ChallengeType.ReachFinishXTimes:
-			return (double)Var.timesFinished;
+			return Var.timesFinished;
 		case ChallengeType.TotalFlips:
-			return (double)Var.flipCount;
+			return Var.flipCount;
 		case ChallengeType.TripleFlips:
-			return (double)Var.tripleFlips;
+			return Var.tripleFlips;
 		case ChallengeType.WaveJumps:
-			return (double)Var.waveJumps;
+			return Var.waveJumps;
 		case ChallengeType.Wins:
-			return (double)Var.timesWon;
+			return Var.timesWon;
 		default:
 			return 0.0;
 		}

@@ -38,14 +38,13 @@ public class DuckyPopup : MenuScreen
 
 	private void SetPriceString()
 	{
-		string text = string.Empty;
-		text = The.purchaser.GetPrice(this.shipSkin.skin.androidPurchaseString);
+		string price = The.purchaser.GetPrice(this.shipSkin.skin.androidPurchaseString);
 		// Falls back to "BUY" when the store gives no price, for example before products load.
-		if (text == null || text.Trim() == string.Empty)
+		if (price == null || price.Trim() == string.Empty)
 		{
-			text = "BUY";
+			price = "BUY";
 		}
-		this.buyButtonText.text = text;
+		this.buyButtonText.text = price;
 	}
 
 	public void CompletePurchase()

@@ -137,10 +137,10 @@ public class GameLogic : MonoBehaviour
 		}
 		if (Social.localUser.authenticated)
 		{
-			string text = Var.leaderboardIOS;
+			string leaderboardId = Var.leaderboardIOS;
 			// The Android id always replaces the iOS one.
-			text = Var.leaderboardAndroid;
-			Social.ReportScore(score, text, delegate(bool success)
+			leaderboardId = Var.leaderboardAndroid;
+			Social.ReportScore(score, leaderboardId, delegate(bool success)
 			{
 				if (success)
 				{
@@ -197,14 +197,13 @@ public class GameLogic : MonoBehaviour
 			return null;
 		}
 		// Names match without regard to case; null or empty names give null.
-		string a = skinName.ToLower();
-		ShipSkin[] array = this.shipSkins;
-		for (int i = 0; i < array.Length; i++)
+		string lowerName = skinName.ToLower();
+		for (int i = 0; i < this.shipSkins.Length; i++)
 		{
-			ShipSkin result = array[i];
-			if (result.name.ToLower() == a)
+			ShipSkin skin = this.shipSkins[i];
+			if (skin.name.ToLower() == lowerName)
 			{
-				return result;
+				return skin;
 			}
 		}
 		return null;
