@@ -135,7 +135,7 @@ public static class SceneKit
 				return null;
 			}
 			GameObject go = Obj(name, prefab ? null : parent);
-			Component c = type == typeof(Transform) ? go.transform : type == typeof(RectTransform) ? (Component)(go.transform as RectTransform) : go.AddComponent(type);
+			Component c = type == typeof(Transform) ? go.transform : type == typeof(RectTransform) ? go.transform as RectTransform : go.AddComponent(type);
 			if (c == null)
 			{
 				return null;

@@ -1452,7 +1452,7 @@ public partial class GuiControl : MonoBehaviour
 				LeanTween.value(gameObject, delegate (float val)
 				{
 					secondaryCurrencyText.text = Math.GetNumberWithSuffix(val, decimalPlaces: 2, percise: false, suffixSize: Var.suffixSize);
-				}, (float)(Var.secondCurrency - Var.gemsForFollow), (float)Var.secondCurrency, 1.2f).setEaseOutQuad();
+				}, Var.secondCurrency - Var.gemsForFollow, Var.secondCurrency, 1.2f).setEaseOutQuad();
 			});
 			Var.SaveData();
 		}

@@ -248,10 +248,10 @@ public class MissionScreen : MenuScreen
 		for (int i = 0; i < Mathf.Min(15, pointsToAdd); i++)
 		{
 			CurrencyParticle cp = The.guiControl.CreateCurrencyParticle(pos, The.guiControl.SecondaryCurrencyImage.transform, CurrencyType.Secondary);
-			cp.velocity = UnityEngine.Random.insideUnitSphere.normalized * (float)UnityEngine.Random.Range(4, 9);
+			cp.velocity = UnityEngine.Random.insideUnitSphere.normalized * UnityEngine.Random.Range(4, 9);
 			// Forces particles toward the camera (negative z) and tripled in speed, with an extra
 			// upward kick.
-			cp.velocity.z = 0f - Mathf.Abs(cp.velocity.z);
+			cp.velocity.z = -Mathf.Abs(cp.velocity.z);
 			cp.velocity.z *= 3f;
 			cp.velocity.y += UnityEngine.Random.Range(0, 15);
 		}

@@ -74,19 +74,18 @@ public class OfflineBonus : MonoBehaviour
 
     void AddOfflinePoints()
     {        
-        long num;            
         // The last session time is stored as a file-time string; "-1" means no session has been
         // recorded, so no bonus is given.
-        num = long.Parse(PlayerPrefs.GetString("lastSessionTime", "-1"));
-        if (num == -1)
+        long lastSessionTime = long.Parse(PlayerPrefs.GetString("lastSessionTime", "-1"));
+        if (lastSessionTime == -1)
             return;
         
-        // File time is in 100-nanosecond ticks, so dividing by 10,000,000 gives whole seconds.
-        float deltaTime = (System.DateTime.Now.ToFileTime() - num) / 10000000;
+        // File time is in 100-nanosecond ticks, so dividing by TicksPerSecond gives whole seconds.
+        float deltaTime = (System.DateTime.Now.ToFileTime() - lastSessionTime) / System.TimeSpan.TicksPerSecond;
         // The offline time is capped at 24 hours. For example, at 10 coins per hour, 30 hours away
         // gives 240 coins.
         float sessionHours = Mathf.Min(24, deltaTime / 3600);
-        pointsToGain = (int)(Mathf.RoundToInt((Var.GetOfflineCoinAmount() * sessionHours)));
+        pointsToGain = Mathf.RoundToInt(Var.GetOfflineCoinAmount() * sessionHours);
         if(pointsToGain >= 1)
         {
             pointsGained.text = Rennotra.Math.Math.GetNumberWithSuffix(pointsToGain, 1, false, Var.suffixSize, false);

@@ -222,7 +222,7 @@ public class PlayerControl : Pawn
                             // The drag delta is scaled by aspect ratio and multiplied by
                             // fixedDeltaTime twice. This makes steering per fixed step small and
                             // resolution-relative.
-                            float ratio = (float)Screen.width / (float)Screen.height;
+                            float ratio = (float)Screen.width / Screen.height;
 
                             touchDelta = (touchPos - oldTouchPos) * ratio * Time.fixedDeltaTime;
 
@@ -1090,7 +1090,7 @@ public class PlayerControl : Pawn
 
 						if (perfectSplashPrefab != null)
 						{
-							GameEffect splash = (GameEffect)Instantiate(perfectSplashPrefab, transform.position, Quaternion.Euler(0f, direction, 0f));
+							GameEffect splash = Instantiate(perfectSplashPrefab, transform.position, Quaternion.Euler(0f, direction, 0f));
 							splash.transform.SetParent(transform);
 							splash.SetParticleColor(The.generateTrack.particleGradient);
 						}

@@ -372,7 +372,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
                                     false,
                                     Var.suffixSize);
                             },
-                            (float) (Var.secondCurrency - bonusAmount), (float) Var.secondCurrency, 1.2f).setEaseOutQuad()
+                            Var.secondCurrency - bonusAmount, Var.secondCurrency, 1.2f).setEaseOutQuad()
                     );
             }
             else
@@ -407,7 +407,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
                                     false,
                                     Var.suffixSize);
                             },
-                            (float) ((int) Var.score - bonusAmount), (float) (int) Var.score, 1.2f).setEaseOutQuad()
+                            (int) Var.score - bonusAmount, (int) Var.score, 1.2f).setEaseOutQuad()
                     );
             }
             else

@@ -174,7 +174,7 @@ public class StoreScreen : MenuScreen
     /// </summary>
     void GenerateCard(StoreCard cardTemplate, OfferData data, CardColorType colorType, int level, bool popular, RectTransform holder, StoreCard.Design design, StoreCard.ButtonType buttonType)
     {
-        var normalCard = (StoreCard)Instantiate(cardTemplate, holder);
+        var normalCard = Instantiate(cardTemplate, holder);
         normalCard.transform.localPosition = Vector3.zero;
         normalCard.transform.localScale = Vector3.one;
         normalCard.buttonType = data.buttonType;

@@ -168,7 +168,7 @@ namespace UnityEngine
 				float ez;
 				if (Math.Abs(sinX) > 0.9999f)
 				{
-					ex = (float)Math.Sign(sinX) * 90f;
+					ex = Math.Sign(sinX) * 90f;
 					ey = (float)Math.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z)) * Mathf.Rad2Deg;
 					ez = 0f;
 				}
