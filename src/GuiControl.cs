@@ -938,9 +938,9 @@ public partial class GuiControl : MonoBehaviour
             GameOverDoubleButton.spriteState = state;
 		}
 
-		SpriteState state2 = gameOverRemoveAdsButton.spriteState;
-		state2.disabledSprite = null;
-		gameOverRemoveAdsButton.spriteState = state2;
+		SpriteState removeAdsState = gameOverRemoveAdsButton.spriteState;
+		removeAdsState.disabledSprite = null;
+		gameOverRemoveAdsButton.spriteState = removeAdsState;
 
 		GameOverDoubleButton.interactable = false;
 		GameOverPointsButton.interactable = false;
@@ -1507,8 +1507,7 @@ public partial class GuiControl : MonoBehaviour
 					{
 						perfectText.GetComponent<CanvasGroup>().alpha = val;
 					}, perfectText.GetComponent<CanvasGroup>().alpha, 1, 0.3f).setEaseOutQuad();
-					string text2 = startText + "FLIP BOOST" + sizeString + "</size>";
-					perfectText.text = text2;
+					perfectText.text = startText + "FLIP BOOST" + sizeString + "</size>";
 
 					// The previous close timer was cancelled above, so the text stays up 0.8 s
 					// after the latest message.
@@ -1530,8 +1529,7 @@ public partial class GuiControl : MonoBehaviour
 					perfectText.GetComponent<CanvasGroup>().alpha = val;
 				}, perfectText.GetComponent<CanvasGroup>().alpha, 1, 0.3f).setEaseOutQuad();
 
-				string text = startText + "SUPER FLIP\nBOOST" + sizeString + "</size>";
-				perfectText.text = text;
+				perfectText.text = startText + "SUPER FLIP\nBOOST" + sizeString + "</size>";
 
 				closePerfectID = LeanTween.delayedCall(0.8f, delegate
 				{
@@ -1635,9 +1633,9 @@ public partial class GuiControl : MonoBehaviour
 	}
 
 	#region ButtonFunctions
-	public static void AddGems (int num)
+	public static void AddGems (int amount)
 	{
-		Var.secondCurrency += num;
+		Var.secondCurrency += amount;
 		Var.SaveData ();
 		The.guiControl.Refresh ();
 	}

@@ -188,12 +188,12 @@ public class MissionScreen : MenuScreen
 		yield return new WaitForSeconds(0.1f);
 		if (valuesChanged)
 		{
-			foreach (MissionObjectUI mission2 in missions)
+			foreach (MissionObjectUI mission in missions)
 			{
-				if (mission2.challangeCurrentValue > mission2.challangeOldValue)
+				if (mission.challangeCurrentValue > mission.challangeOldValue)
 				{
-					mission2.AnimateBar();
-					if (mission2.challangeCurrentValue >= mission2.challangeCompleteValue)
+					mission.AnimateBar();
+					if (mission.challangeCurrentValue >= mission.challangeCompleteValue)
 					{
 						yield return new WaitForSeconds(animTime + 1.5f);
 					}

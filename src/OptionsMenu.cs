@@ -75,11 +75,11 @@ public class OptionsMenu : MenuScreen
 	/// With trigger set, the On/Off transition is animated; otherwise the end state is jumped to
 	/// directly.
 	/// </summary>
-	private void ToggleAnimator(Animator anim, bool t, bool trigger)
+	private void ToggleAnimator(Animator anim, bool isOn, bool trigger)
 	{
 		if (trigger)
 		{
-			if (t)
+			if (isOn)
 			{
 				anim.SetTrigger("On");
 			}
@@ -88,7 +88,7 @@ public class OptionsMenu : MenuScreen
 				anim.SetTrigger("Off");
 			}
 		}
-		else if (t)
+		else if (isOn)
 		{
 			anim.Play("On");
 		}

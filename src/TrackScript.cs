@@ -55,9 +55,9 @@ public class TrackScript : MonoBehaviour
         {
 
             
-            foreach (MysteryBox gm in mysteryBoxes)
+            foreach (MysteryBox box in mysteryBoxes)
             {
-                gm.gameObject.SetActive(false);
+                box.gameObject.SetActive(false);
             }
 
             // Player progress through the level as 0..1, for example 0.75 at three quarters of

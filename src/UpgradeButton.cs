@@ -208,8 +208,8 @@ public class UpgradeButton : MonoBehaviour
 
         // Every button is refreshed, because a new level or balance can change another button's
         // price and affordability.
-        UpgradeButton[] giber = FindObjectsOfType<UpgradeButton>();
-        foreach (UpgradeButton upbtn in giber)
+        UpgradeButton[] upgradeButtons = FindObjectsOfType<UpgradeButton>();
+        foreach (UpgradeButton upbtn in upgradeButtons)
         {
             upbtn.Refresh();
         }
