@@ -204,8 +204,8 @@ public class StoreScreen : MenuScreen
     public float TimedGemsWaitTimeHours()
     {
         // Stored as a FILETIME string; a missing key reads as "-1".
-        var lastTimeDouble = long.Parse(PlayerPrefs.GetString("lastGemsTime", "-1"));
-        if (lastTimeDouble == -1)
+        var lastGemsTime = long.Parse(PlayerPrefs.GetString("lastGemsTime", "-1"));
+        if (lastGemsTime == -1)
         {
             // On first use the timestamp is set 3h57m in the past, so the first read afterwards
             // starts at about 3.95 hours.
@@ -214,9 +214,9 @@ public class StoreScreen : MenuScreen
             Var.SaveData();
             return -1;
         }
-        // FILETIME ticks are 100 ns, so dividing by 10,000,000 gives whole seconds; 7200 s comes
+        // FILETIME ticks are 100 ns, so dividing by TicksPerSecond gives whole seconds; 7200 s comes
         // out as 2 hours.
-        float currentWaitTime = (DateTime.Now.ToFileTime() - lastTimeDouble) / 10000000L;
+        float currentWaitTime = (DateTime.Now.ToFileTime() - lastGemsTime) / TimeSpan.TicksPerSecond;
         float waitTimeHours = Mathf.Min(24, currentWaitTime / 3600);
         return waitTimeHours;
     }
@@ -229,19 +229,19 @@ public class StoreScreen : MenuScreen
 
     void RandomizeDailyOffers()
     {
-        var scan1 = new List<OfferData>();
+        var availableOffers = new List<OfferData>();
         foreach (var scanOffer in dailyOffers)
         {
             if (scanOffer.IsAvailable())
             {
-                scan1.Add(scanOffer);
+                availableOffers.Add(scanOffer);
             }
         }
 
         // Uses Unity's global Random, not the day-seeded rnd, so the pick can differ between calls
         // on the same day.
-        if (scan1.Count > 0)
-            dailyOffer = scan1[Random.Range(0, scan1.Count)];
+        if (availableOffers.Count > 0)
+            dailyOffer = availableOffers[Random.Range(0, availableOffers.Count)];
         else
         {
             dailyOffer = null;
