@@ -24,28 +24,28 @@ internal class Module
     {
         if (View == "ShowPiao")
         {
-            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setShowPiao", new object[0]);
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal").CallStatic("setShowPiao");
             return;
         }
         // "Other" makes the same setShowPiao call as "ShowPiao".
         if (View == "Other")
         {
-            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setShowPiao", new object[0]);
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal").CallStatic("setShowPiao");
             return;
         }
         if (View == "HidePiao")
         {
-            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("setHidePiao", new object[0]);
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal").CallStatic("setHidePiao");
             return;
         }
         if (View == "ComingSoon")
         {
-            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("showNoPay", new object[0]);
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal").CallStatic("showNoPay");
             return;
         }
         if (View == "showNoReady")
         {
-            new AndroidJavaObject("com.cysavik.jskg.GameGlobal", new object[0]).CallStatic("showNoReady", new object[0]);
+            new AndroidJavaObject("com.cysavik.jskg.GameGlobal").CallStatic("showNoReady");
         }
     }
 }
