@@ -29,11 +29,11 @@ public class MainMenu : MenuScreen
 			return; // too early and maxed out
 		}
 
-		List<UpgradeButton> callback = new List<UpgradeButton>();
+		List<UpgradeButton> unaffordableButtons = new List<UpgradeButton>();
 		foreach (UpgradeButton btn in upgradeButtons) {
 			// Only upgrades the player cannot afford are candidates for a free upgrade.
 			if (Var.totalScore < Var.GetUpgradePrice(btn.GetLevel())) {
-				callback.Add(btn);
+				unaffordableButtons.Add(btn);
 			}
 		}
 
@@ -41,12 +41,12 @@ public class MainMenu : MenuScreen
 			Analytics.CustomEvent("upgradeAd_shown");
 		}
 
-		if (callback.Count > 0) {
+		if (unaffordableButtons.Count > 0) {
 			//do effect on chosen upgrade
 			shouldAddFreeUpgrade = true;
 			Var.upgradeForAdNotificationCount += 1;
 			// Relies on the button array order for which upgrade is offered.
-			freeUpgradeTargetButton = callback[0]; // first should be lowest
+			freeUpgradeTargetButton = unaffordableButtons[0]; // first should be lowest
 		}
 	}
 

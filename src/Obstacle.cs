@@ -38,12 +38,12 @@ public class Obstacle : MonoBehaviour
 		{
 			createdObject = Object.Instantiate(obstacleObject, base.transform);
 			createdObject.transform.localPosition = Vector3.zero;
-			Animator componentInChildren = createdObject.GetComponent<Animator>();
-			if ((bool)componentInChildren)
+			Animator animator = createdObject.GetComponent<Animator>();
+			if (animator)
 			{
 				// Starts the bob animation at a random phase so that neighbouring obstacles do not
 				// move in sync.
-				componentInChildren.Play("Bob", 0, Random.value);
+				animator.Play("Bob", 0, Random.value);
 			}
 			// The reskin depends on the level generator and the child renderers being present. Any
 			// failure leaves the default look and only logs.
@@ -75,7 +75,7 @@ public class Obstacle : MonoBehaviour
 		if (body != null)
 		{
 			parentTrack = GetComponentInParent<TrackScript>();
-			if ((bool)parentTrack)
+			if (parentTrack)
 			{
 				parentTrack.endPoints.Add(body.transform);
 			}
@@ -111,7 +111,7 @@ public class Obstacle : MonoBehaviour
 
 	private void Update()
 	{
-		if (Application.isPlaying && (bool)createdObject)
+		if (Application.isPlaying && createdObject)
 		{
 		}
 	}

@@ -81,10 +81,10 @@ public class OfflineBonus : MonoBehaviour
             return;
         
         // File time is in 100-nanosecond ticks, so dividing by TicksPerSecond gives whole seconds.
-        float deltaTime = (System.DateTime.Now.ToFileTime() - lastSessionTime) / System.TimeSpan.TicksPerSecond;
+        float secondsAway = (System.DateTime.Now.ToFileTime() - lastSessionTime) / System.TimeSpan.TicksPerSecond;
         // The offline time is capped at 24 hours. For example, at 10 coins per hour, 30 hours away
         // gives 240 coins.
-        float sessionHours = Mathf.Min(24, deltaTime / 3600);
+        float sessionHours = Mathf.Min(24, secondsAway / 3600);
         pointsToGain = Mathf.RoundToInt(Var.GetOfflineCoinAmount() * sessionHours);
         if(pointsToGain >= 1)
         {
