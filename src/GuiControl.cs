@@ -759,7 +759,7 @@ public partial class GuiControl : MonoBehaviour
 				// Failed and no-energy endings fill the progress bar completely.
 				if (The.gameLogic.gameOverType == GameOverType.Failed || The.gameLogic.gameOverType == GameOverType.NoEnergy)
 				{
-					distanceSlider.offsetMax = new Vector2(0, 0);
+					distanceSlider.offsetMax = Vector2.zero;
 				}
                 break;
             case GameState.GameOverCoinsCollected:

@@ -98,7 +98,7 @@ public class JumpRamp : MonoBehaviour
 
 		float mag = pawn.rb.velocity.magnitude;
 
-		Vector3 total = direction.rotation * new Vector3(0, 0, 1);
+		Vector3 total = direction.rotation * Vector3.forward;
 		total.y *= transform.localScale.z;
 		total.z *= transform.localScale.x;
 		// Launch strength scales with current speed, so a pawn at rest gets no lift.

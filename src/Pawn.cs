@@ -212,7 +212,7 @@ public class Pawn : MonoBehaviour
 		}
 		else
 		{
-			transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+			transform.rotation = Quaternion.identity;
 		}
 		bobSpeed += new Vector3(0f, -3f, 0f);
 	}
