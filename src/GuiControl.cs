@@ -1669,8 +1669,8 @@ public partial class GuiControl : MonoBehaviour
 
 	public void LevelUpEffects ()
 	{
-		GameEffect story = Instantiate (levelUpEffect, levelUpEffect.transform.parent);
-		story.gameObject.SetActive (true);
+		GameEffect effect = Instantiate (levelUpEffect, levelUpEffect.transform.parent);
+		effect.gameObject.SetActive (true);
 	}
 
     public void TogglePerfectCheat(bool newValue)
