@@ -24,7 +24,7 @@ public class GenerateTrack : MonoBehaviour
 
 	internal int rampCountdown = 120;
 
-	[Header("Track Pieces", order = 0)]
+	[Header("Track Pieces")]
 	public TrackScript flatPiece;
 	public TrackScript finishlinePiece;
 	public TrackScript simpleJump;
