@@ -309,7 +309,6 @@ namespace UnityEngine
 		{
 			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 		}
-
 	}
 
 	[Serializable]
@@ -557,7 +556,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
 	}
 
 	[Serializable]

@@ -472,7 +472,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-
 	}
 
 	public class Component : Object
@@ -593,7 +592,6 @@ namespace UnityEngine
 				c.stopped = true;
 			}
 		}
-
 	}
 
 	public class ScriptableObject : Object

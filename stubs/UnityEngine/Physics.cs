@@ -39,7 +39,6 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
 	}
 
 	public struct RaycastHit

@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal List<GameObject> roots = new List<GameObject>();
 
 		public string name { get; internal set; }
-
-
 	}
 
 	public static class PlayerLoop

@@ -25,7 +25,6 @@ namespace UnityEngine
 		{
 			globalFloats[propertyName] = value;
 		}
-
 	}
 
 	public class Texture : Object
@@ -72,7 +71,6 @@ namespace UnityEngine
 		{
 			colors[propertyName] = value;
 		}
-
 	}
 
 	public class Mesh : Object
@@ -122,7 +120,6 @@ namespace UnityEngine
 			get { return new[] { material }; }
 			set { material = value.Length > 0 ? value[0] : null; }
 		}
-
 
 		public virtual Bounds bounds
 		{
@@ -260,8 +257,6 @@ namespace UnityEngine
 		{
 			isPlaying = true;
 		}
-
-
 	}
 
 	public class AudioListener : Behaviour

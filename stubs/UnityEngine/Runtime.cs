@@ -190,7 +190,6 @@ namespace UnityEngine
 				PlayerLoop.SendAll("OnApplicationFocus", true);
 			});
 		}
-
 	}
 
 	public static class Debug
@@ -212,7 +211,6 @@ namespace UnityEngine
 		{
 			output("ERROR: " + message);
 		}
-
 	}
 
 	/// <summary>PlayerPrefs kept in a JSON file in persistentDataPath, written on each change.</summary>

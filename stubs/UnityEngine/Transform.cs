@@ -191,7 +191,6 @@ namespace UnityEngine
 				parentTransform.children.Add(this);
 			}
 		}
-
 	}
 
 	/// <summary>
